@@ -1,0 +1,11 @@
+namespace SupportPackageCreator.App.Domain;
+
+public class PackageId
+{
+    public PackageId(string id)
+    {
+        Id = id;
+    }
+
+    public string Id { get; }
+}

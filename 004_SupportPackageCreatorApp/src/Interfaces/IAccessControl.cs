@@ -1,0 +1,6 @@
+namespace SupportPackageCreator.App.Interfaces;
+
+public interface IAccessControl
+{
+    void GrantAccess(string fullPath);
+}

@@ -1,0 +1,6 @@
+namespace SupportPackageCreator.App.Interfaces;
+
+public interface IFactory
+{
+    ISupportPackageCreationRunner Build();
+}

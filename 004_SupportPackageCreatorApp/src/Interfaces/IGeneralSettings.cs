@@ -1,0 +1,14 @@
+namespace SupportPackageCreator.App.Interfaces;
+
+public interface IGeneralSettings
+{
+    string BaseAddress { get; }
+
+    int DefaultTimeoutInMinutes { get; }
+
+    string DeviceInfoFilePath { get; }
+
+    string SupportPackagesConfiguration { get; }
+
+    string SupportPackagesConfigurationSchema { get; }
+}

@@ -1,0 +1,6 @@
+namespace SupportPackageCreator.App.Interfaces;
+
+public interface IMemoryMappedFileReader
+{
+    IEnumerable<string> GetAdditionalFiles(string memoryMappedFilename);
+}

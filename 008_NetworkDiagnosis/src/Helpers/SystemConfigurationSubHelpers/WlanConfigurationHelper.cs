@@ -1,0 +1,88 @@
+using System;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using NetworkDiagnosis.Exceptions;
+using NetworkDiagnosis.Helpers.ManagedWifi.Interop.Wlan;
+using NetworkDiagnosis.Helpers.ManagedWifi.WlanApi;
+
+namespace NetworkDiagnosis.Helpers.SystemConfigurationSubHelpers
+{
+	internal static class WlanConfigurationHelper
+	{
+		private const string NetworkElementIdentifier = "Network";
+
+		private const string WlanBssTypeAttributeIdentifier = "BssType";
+
+		private const string WlanNetworksElementIdentifier = "WlanNetworks";
+
+		private const string WlanRssidAttributeIdentifier = "Rssid";
+
+		private const string WlanSignalStrengthAttributeIdentifier = "SignalStrength";
+
+		private const string WlanSsidAttributeIdentifier = "Ssid";
+
+		public static string RemoveInvalidXmlCharcters(string text)
+		{
+			// Every character outside the listed ranges is removed; input with no matching
+			// characters yields an empty string.
+			return Regex.Replace(text, "[^\\x09\\x0A\\x0D\\x20-\\xD7FF\\xE000-\\xFFFD\\x10000-x10FFFF]", string.Empty);
+		}
+
+		internal static void TryToDetectWlanConfiguration(XmlDocument resultDocument, XmlElement configurationsElement)
+		{
+			try
+			{
+				DetectWlanConfiguration(resultDocument, configurationsElement);
+			}
+			catch (Exception exception) when (IsExceptionDocumented(exception))
+			{
+				throw new DetectConfigurationException("An exception occured on wlan configuration detection.", exception);
+			}
+		}
+
+		private static void DetectNetworks(XmlDocument resultDocument, XmlElement wlanConfigurationElement, WlanClient.WlanInterface wlanInterface)
+		{
+			// One Network element is written per BSS entry, so a network seen through several
+			// access points or adapters appears more than once.
+			foreach (WlanBssEntry networkBssList in wlanInterface.GetNetworkBssList())
+			{
+				HandleNetwork(resultDocument, wlanConfigurationElement, networkBssList);
+			}
+		}
+
+		private static void DetectWlanConfiguration(XmlDocument resultDocument, XmlElement configurationsElement)
+		{
+			// The container is appended only after every interface has been scanned, so a failure
+			// midway leaves no partial WlanNetworks element in the report.
+			XmlElement xmlElement = resultDocument.CreateElement("WlanNetworks");
+			WlanClient wlanClient = new WlanClient();
+			foreach (WlanClient.WlanInterface @interface in wlanClient.Interfaces)
+			{
+				DetectNetworks(resultDocument, xmlElement, @interface);
+			}
+			configurationsElement.AppendChild(xmlElement);
+		}
+
+		private static void HandleNetwork(XmlDocument resultDocument, XmlElement wlanConfigurationElement, WlanBssEntry network)
+		{
+			XmlElement xmlElement = resultDocument.CreateElement("Network");
+			// The SSID bytes are decoded as ASCII, and characters XML cannot hold, such as control
+			// bytes, are then removed so the attribute value does not break the report.
+			string newValue = RemoveInvalidXmlCharcters(Encoding.ASCII.GetString(network.dot11Ssid.SSID).Trim());
+			xmlElement.SetAttribute("Ssid", newValue);
+			// The attribute names differ from the fields: link quality is stored under
+			// SignalStrength, and rssi under Rssid.
+			xmlElement.SetAttribute("SignalStrength", network.linkQuality.ToString());
+			xmlElement.SetAttribute("BssType", network.dot11BssType.ToString());
+			xmlElement.SetAttribute("Rssid", network.rssi.ToString());
+			wlanConfigurationElement.AppendChild(xmlElement);
+		}
+
+		private static bool IsExceptionDocumented(Exception exception)
+		{
+			// Only these exception types are wrapped; any other exception passes up unchanged.
+			return exception is ArgumentException || exception is DecoderFallbackException || exception is XmlException || exception is InvalidOperationException;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace UploadJobEngineWrapper.Internal
+{
+   /// <summary>
+   /// Starts the external distributor tool.
+   /// </summary>
+   internal interface IExecutor
+   {
+      bool StartupSupportPackageDistributor();
+   }
+}

@@ -13,7 +13,7 @@ public class LoggerProvider
     /// </summary>
     public static readonly ILoggerFactory LoggerFactory = GetLoggerFactory();
 
-    private static ILogger GetLogger(Type type)
+    private static Microsoft.Extensions.Logging.ILogger GetLogger(Type type)
     {
         var logger = LoggerFactory.CreateLogger(type);
         return logger;

@@ -1,0 +1,7 @@
+namespace SupportToolSystemWrapper.Interfaces
+{
+    public interface IDirectoryInfoFactory
+    {
+        IDirectoryInfo Create(string path);
+    }
+}

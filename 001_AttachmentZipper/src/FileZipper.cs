@@ -33,5 +33,22 @@ namespace AttachmentZipper
                 .GetEngine(_loggerFactory)
                 .CreateSingleZip(sourceFiles, targetFileFullPath, new OptionalData(args, fin, readme, deviceInfoFilePath));
         }
+        /// <summary>
+        /// Splits into archives of at most maxSegmentSizeInBytes each; a missing size gives one part.
+        /// </summary>
+        public IEnumerable<IFileInfo> CreateZip(
+            IEnumerable<IFileInfo> sourceFiles,
+            string targetFileFullPath,
+            int? maxSegmentSizeInBytes,
+            string supportPackageId,
+            string? args = null,
+            string? fin = null,
+            string? readme = null,
+            string? deviceInfoFilePath = null)
+        {
+            return _engineFactory
+                .GetEngine(_loggerFactory)
+                .CreateZip(sourceFiles, targetFileFullPath, maxSegmentSizeInBytes ?? long.MaxValue, supportPackageId, new OptionalData(args, fin, readme, deviceInfoFilePath));
+        }
     }
 }

@@ -24,7 +24,7 @@ public class AttachmentZipperWrapper : IAttachmentZipperWrapper
         var fileZipper = new FileZipper(_loggerFactory);
         return await Task.Run(() =>
         {
-            fileZipper.CreateSingleZip(filePaths, zipParameters.TargetFilePath, zipParameters.SupportPackageId.Id, zipParameters.Args , zipParameters.Fin, zipParameters.Readme, zipParameters.DeviceInfoFilePath);
+            fileZipper.CreateSingleZip(filePaths, zipParameters.TargetFilePath, zipParameters.Args , zipParameters.Fin, zipParameters.Readme, zipParameters.DeviceInfoFilePath);
             return zipParameters.TargetFilePath;
         });
     }

@@ -46,11 +46,12 @@ public class XmlValidator
                 ValidationType = ValidationType.Schema
             };
             settings.Schemas.Add(schema);
-            // The handler only logs schema problems and does not change the result. False is
-            // returned only when one of the catches below runs.
+            // The handler logs schema problems and rethrows errors, so the catches below return
+            // false for them.
             settings.ValidationEventHandler += ValidationEventHandler;
 
             vr = XmlReader.Create(new XmlTextReader(xmlFileToValidate), settings);
+            while (vr.Read()) { }
         }
 
         // NOTE: it's a bogus inspection in this case, since catch statements don't overlap
@@ -83,5 +84,6 @@ public class XmlValidator
     {
         _logger.LogError($"Validation error - severity: {e.Severity}, message: {e.Message}");
         _logger.LogError(e.ToString());
+        if (e.Severity == XmlSeverityType.Error) throw e.Exception;
     }
 }

@@ -2,7 +2,7 @@ using Microsoft.Extensions.Logging;
 using SupportPackageCreationWrapper.Configuration;
 using SupportPackageCreationWrapper.Internal;
 using SupportPackagesShared.DataTypes;
-using SupportPackagesShared.SettingsReader;
+using SupportPackageCreator.Crosscutting.Settings;
 using System.Reflection;
 using System.Runtime.Versioning;
 using SupportToolSystemWrapper;

@@ -5,7 +5,7 @@ using System.Text.Json;
 using Microsoft.Extensions.Logging;
 
 using SupportPackagesShared.DataTypes;
-using SupportPackagesShared.SettingsReader;
+using SupportPackageCreator.Crosscutting.Settings;
 
 using SupportToolSystemWrapper;
 

@@ -42,7 +42,7 @@ using OneClick.Infrastructure.ZalveTia;
 
 using OneClickUI.Extensions;
 
-using SupportPackagesShared.SettingsReader;
+using SupportPackageCreator.Crosscutting.Settings;
 
 namespace OneClickUI.IoC
 {

@@ -10,8 +10,8 @@ namespace SupportTool.LogLevel
         private static readonly ILog Logger = LogManager.GetLogger(typeof(FileReader));
 
         /// <summary>
-        /// Returns whatever SharedReader.Read returns, and null when that call throws an
-        /// IOException; callers treat null content as an empty record.
+        /// Returns whatever SharedReader.Read returns; after five tries that each throw an
+        /// IOException, 100ms apart, it returns null, which callers treat as an empty record.
         /// </summary>
         protected static string _read(string filename)
         {
@@ -29,7 +29,7 @@ namespace SupportTool.LogLevel
                     attempts--;
                     Thread.Sleep(100);
                 }
-            } while (attempts < 0);
+            } while (attempts > 0);
             return null;
         }
     }

@@ -80,7 +80,7 @@ namespace SupportTool.LogLevel.Service.Helpers
 			if (ChangeFile.InProgress())
 				throw new ChangeFileInProgressException(ChangeFile);
 
-			var cf = new ChangeFile(logLevel, ChangeStatus.CHANGE_TRIGGERED);
+			var cf = new ChangeFile(logLevel, ChangeStatus.New);
 
 			_changeFileManager.ChangeFile = cf;
 			_changeFileManager.Save();
@@ -134,7 +134,7 @@ namespace SupportTool.LogLevel.Service.Helpers
 
 		public void SetChangeFailed(string cause, string message, int code)
 		{
-			ChangeFile.ChangeStatus = ChangeStatus.FAILED;
+			ChangeFile.ChangeStatus = ChangeStatus.Failed;
 			ChangeFile.AddMessage(new Message
 			{
 				Cause = cause,
@@ -145,12 +145,12 @@ namespace SupportTool.LogLevel.Service.Helpers
 
 		public void SetChangeIsDone()
 		{
-			ChangeFile.ChangeStatus = ChangeStatus.FINISHED;
+			ChangeFile.ChangeStatus = ChangeStatus.Done;
 		}
 
 		public void SetChangeIsInProgress()
 		{
-			ChangeFile.ChangeStatus = ChangeStatus.CHANGE_IN_PROGRESS;
+			ChangeFile.ChangeStatus = ChangeStatus.Running;
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace SupportTool.LogLevel.Service.Helpers
 
         public static bool IsProcessInState(string processName, ProcessStates state)
         {
-            if (state == ProcessStates.Stopped)
+            if (state == ProcessStates.STOPPED)
             {
                 return !ProcessExists(processName);
             }

@@ -11,7 +11,7 @@ namespace SupportTool.LogLevel.Service.Helpers
 
         public static bool IsServiceInState(string name, ProcessStates status)
         {
-            if (status == ProcessStates.Stopped)
+            if (status == ProcessStates.STOPPED)
             {
                 return !IsServiceRunning(name);
             }

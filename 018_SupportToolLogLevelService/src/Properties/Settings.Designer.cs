@@ -1,0 +1,43 @@
+namespace SupportTool.LogLevel.Service.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.4.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("C:\\ProgramData\\ExampleVendor\\SupportTool\\LogLevel\\LogLevelChange.txt")]
+        public string LogLevelChangePath {
+            get {
+                return ((string)(this["LogLevelChangePath"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("C:\\ProgramData\\ExampleVendor\\SupportTool\\LogLevel\\LogLevelInfo.txt")]
+        public string LogLevelInfoPath {
+            get {
+                return ((string)(this["LogLevelInfoPath"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("LogLevelConfiguration.xml")]
+        public string LogLevelConfigurationPath {
+            get {
+                return ((string)(this["LogLevelConfigurationPath"]));
+            }
+        }
+    }
+}

@@ -5,6 +5,7 @@ using SupportTool.Helper.Services;
 using BackendserverAvailabilityDiagnosis.Properties;
 using System.IO;
 using Evlelix.DiagnosisPlatform;
+using ErrorEventArgs = SupportTool.Helper.CommonSelfDiagnosis.ErrorEventArgs;
 
 namespace BackendserverAvailabilityDiagnosis
 {

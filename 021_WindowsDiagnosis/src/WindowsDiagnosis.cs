@@ -8,6 +8,7 @@ namespace WindowsDiagnosis
     using SupportTool.Helper.CommonSelfDiagnosis;
     using SupportTool.Helper.Services;
     using global::WindowsDiagnosis.Localization;
+    using ErrorEventArgs = SupportTool.Helper.CommonSelfDiagnosis.ErrorEventArgs;
 
     /// <summary>
     /// Class WindowsDiagnosis

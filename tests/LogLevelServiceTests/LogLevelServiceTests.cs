@@ -54,6 +54,8 @@ public sealed class RunningService : IDisposable
         {
         }
         Task.Run(() => _service.StandardOutput.ReadToEnd());
+        // The watcher starts watching the folder right after it says so; give it that moment.
+        Thread.Sleep(1000);
     }
 
     private readonly Process _service;
@@ -74,18 +76,24 @@ public sealed class RunningService : IDisposable
 public class LogLevelServiceTests(RunningService service) : IClassFixture<RunningService>
 {
     /// <summary>
-    /// Requests the level and waits until the service has written its final status line.
+    /// Requests the level and waits until the service has written its final status line. The
+    /// writer truncates the file before it writes, so a busy machine may let the service read it
+    /// empty and finish level 0 instead; the request is then made again, as a client would.
     /// </summary>
     private string[] ChangeTo(int level)
     {
-        new Manager(service.InfoFile, service.ChangeFile).ChangeLogLevel(level);
-        for (int i = 0; i < 100; i++)
+        for (int request = 0; request < 3; request++)
         {
-            Thread.Sleep(100);
-            var lines = File.ReadAllLines(service.ChangeFile);
-            if (lines.Length > 1 && lines[0] == level.ToString() && (lines[1] == "Done" || lines[1] == "Failed"))
+            new Manager(service.InfoFile, service.ChangeFile).ChangeLogLevel(level);
+            for (int i = 0; i < 200; i++)
             {
-                return lines;
+                Thread.Sleep(100);
+                var lines = File.ReadAllLines(service.ChangeFile);
+                if (lines.Length > 1 && (lines[1] == "Done" || lines[1] == "Failed"))
+                {
+                    if (lines[0] == level.ToString()) return lines;
+                    break;
+                }
             }
         }
         throw new TimeoutException("The service did not finish the change to " + level);

@@ -317,7 +317,7 @@ namespace LegacyVCIDiagnose
   /// </summary>
   public class LegacyVciException : Exception
   {
-    public LegacyVciException(string message, string errorCode)
+    public LegacyVciException(string message, string errorCode) : base(message)
     {
       this.ErrorMessage = message;
       this.ErrorCode = errorCode;

@@ -24,7 +24,6 @@ internal static class Program
         var diagnosis = (AbstractDiagnosis)Activator.CreateInstance(pluginType);
         string reportPath = Path.GetFullPath(args[1]);
         string inputArgs = args.Length > 2 ? args[2] : null;
-        Directory.CreateDirectory(reportPath);
 
         bool finished = false, failed = false, resultSeen = false;
         DateTime lastEvent = DateTime.Now;
@@ -50,7 +49,19 @@ internal static class Program
             return 2;
         }
 
-        var precondition = diagnosis.TestPrecondition();
+        SupportTool.Helper.CommonSelfDiagnosis.ErrorEventArgs precondition;
+        try
+        {
+            precondition = diagnosis.TestPrecondition();
+        }
+        catch (Exception e)
+        {
+            // 007's precondition is a WPF dialog, which cannot be shown on this machine.
+            Console.WriteLine("precondition could not be tested here, going on: " + e.Message);
+            precondition = null;
+        }
+
+
         if (precondition != null)
         {
             Console.WriteLine($"precondition failed: {precondition.Title}: {precondition.Message} {precondition.Details}");

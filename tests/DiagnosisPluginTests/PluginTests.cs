@@ -26,8 +26,12 @@ public sealed class PluginTests : IDisposable
         }
     }
 
-    private (int ExitCode, string Output) Host(string plugin, string path = null)
+    /// <summary>
+    /// The host is given an existing report folder, unless the test wants it missing.
+    /// </summary>
+    private (int ExitCode, string Output) Host(string plugin, string path = null, bool createReportFolder = true)
     {
+        if (createReportFolder) Directory.CreateDirectory(_report);
         var startInfo = new ProcessStartInfo("mono", $"DiagnosisHost.exe {plugin} {_report}")
         {
             WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
@@ -35,6 +39,8 @@ public sealed class PluginTests : IDisposable
             RedirectStandardOutput = true
         };
         if (path != null) startInfo.EnvironmentVariables["PATH"] = path + ":" + Environment.GetEnvironmentVariable("PATH");
+        // Mono finds the device stand-in libLegacyVCINative.so for the DllImport "LegacyVCINative.dll".
+        startInfo.EnvironmentVariables["LD_LIBRARY_PATH"] = Path.Combine(Stubs, "LegacyVCINative", "build");
         using var process = Process.Start(startInfo)!;
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
@@ -108,5 +114,39 @@ public sealed class PluginTests : IDisposable
         {
             Directory.Delete(Path.GetDirectoryName(silentTool), true);
         }
+    }
+
+    [Fact]
+    public void LegacyVciSelfTestReportIsTheResult()
+    {
+        var (exitCode, output) = Host("LegacyVCIDiagnose.dll");
+
+        Assert.Equal(0, exitCode);
+        string report = Path.Combine(_report, "LegacyVCI.txt");
+        Assert.Contains($"result: {report} (Text)", output);
+        Assert.Contains("Result: passed", File.ReadAllText(report));
+    }
+
+    [Fact]
+    public void LegacyVciSelfTestThatCannotWriteItsReportIsAnError()
+    {
+        var (exitCode, output) = Host("LegacyVCIDiagnose.dll", createReportFolder: false);
+
+        Assert.Equal(1, exitCode);
+        Assert.Contains("error: Legacy VCI self-test: The VCI self-test failed.", output);
+        Assert.Contains("Cannot write the self-test report", output);
+    }
+
+    [Fact]
+    public void NetworkReportHoldsTheAdaptersAndHasItsStylesheet()
+    {
+        var (_, output) = Host("NetworkDiagnosis.dll");
+
+        // The plug-in glues the report's path with a Windows separator.
+        string report = _report + "\\networkinfo.xml";
+        Assert.Contains($"result: {report} (Html)", output);
+        Assert.Contains("<NetworkInterfaces>", File.ReadAllText(report));
+        Assert.True(File.Exists(Path.Combine(_report, "NetworkDiagnosis.xsl")));
+        File.Delete(report);
     }
 }

@@ -6,7 +6,7 @@ namespace OneClick.Infrastructure.ZalveTia.Core
     /// </summary>
     public class PrepareTicketResult
     {
-        public PrepareTicketResult(bool preparationSucceeded, string ticketUrl, int? errorCode, string errorMessage, string errorContent)
+        public PrepareTicketResult(bool preparationSucceeded, string ticketUrl = null, int? errorCode = null, string errorMessage = null, string errorContent = null)
         {
             PreparationSucceeded = preparationSucceeded;
             TicketUrl = ticketUrl;

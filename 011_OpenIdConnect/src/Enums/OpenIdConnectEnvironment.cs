@@ -1,0 +1,11 @@
+namespace OpenIdConnect.Enums
+{
+    /// <summary>
+    /// The sign-in service's environment: integration or production.
+    /// </summary>
+    public enum OpenIdConnectEnvironment
+    {
+        Int,
+        Prod
+    }
+}

@@ -1,0 +1,8 @@
+namespace OpenIdConnect.Enums
+{
+    public enum RefreshTokenResult
+    {
+        Successful,
+        Failed
+    }
+}

@@ -1,0 +1,7 @@
+namespace OneClick.CrossCutting.Enums;
+
+public enum SimulationOrLive
+{
+    Simulation,
+    Live
+}

@@ -1,0 +1,6 @@
+namespace OneClick.Domain.Contexts.Submission;
+
+/// <summary>
+/// The address under which the prepared ticket is completed in the browser.
+/// </summary>
+public record XssTicketUrl(string Url);

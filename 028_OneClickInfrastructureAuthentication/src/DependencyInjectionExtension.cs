@@ -1,0 +1,14 @@
+using Autofac;
+using OneClick.Application.Authentication.Interfaces;
+
+namespace OneClick.Infrastructure.Authentication;
+
+public static class DependencyInjectionExtension
+{
+    public static void AddInfrastructureAuthentication(this ContainerBuilder containerBuilder)
+    {
+        containerBuilder.RegisterType<OpenIdConnectServiceFactory>()
+            .As<IOpenIdConnectServiceFactory>()
+            .SingleInstance();
+    }
+}

@@ -19,6 +19,7 @@ using OneClick.Domain.Contexts.Configuration.SoftRecoveryMode;
 using OneClickUI.Properties;
 using OneClick.Application.WizardSettings.Commands.SoftRecoveryMode;
 using SupportToolSystemWrapper.Interfaces;
+using SupportPackageCreator;
 
 namespace OneClickUI
 {

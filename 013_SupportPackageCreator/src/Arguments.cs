@@ -19,6 +19,14 @@ namespace SupportPackageCreator
         }
 
         /// <summary>
+        /// The value given for the key, or null when the key was not given.
+        /// </summary>
+        public string? GetArgumentOrNull(string key)
+        {
+            return this.ContainsKey(key) ? this[key] : null;
+        }
+
+        /// <summary>
         /// Returns null both when the key is absent and when the value does not match the exact
         /// format, so callers cannot tell the two apart.
         /// </summary>

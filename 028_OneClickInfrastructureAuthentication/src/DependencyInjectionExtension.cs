@@ -11,4 +11,8 @@ public static class DependencyInjectionExtension
             .As<IOpenIdConnectServiceFactory>()
             .SingleInstance();
     }
+
+    public static void AddInfrastructureAuthenticationForDesignTime(this ContainerBuilder containerBuilder) => containerBuilder.AddInfrastructureAuthentication();
+
+    public static void AddInfrastructureAuthenticationForSimulation(this ContainerBuilder containerBuilder) => containerBuilder.AddInfrastructureAuthentication();
 }

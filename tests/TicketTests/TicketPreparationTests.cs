@@ -56,7 +56,7 @@ public class TicketPreparationTests(TicketBackend backend) : IClassFixture<Ticke
         UsersInfo = new UsersInfo(new AuthenticatedUser("mechanic01")),
         DiagnosisDeviceData = new DiagnosisDeviceData("SN-1", "HW-1", inChina),
         VehicleData = new VehicleData("WDD1234567890", null),
-        AttachmentLink = new AttachmentLink("http://localhost:5096/supportpackages/abc")
+        AttachmentLink = new AttachmentLink(Guid.NewGuid(), "http://localhost:5096/supportpackages/abc")
     };
 
     /// <summary>

@@ -430,7 +430,7 @@ namespace OneClickUI.IoC
                 .RegisterAssemblyTypes(typeof(IMediator).GetTypeInfo().Assembly)
                 .AsImplementedInterfaces();
 
-            var applicationAssembly = typeof(DependencyInjectionExtension).GetTypeInfo().Assembly;
+            var applicationAssembly = typeof(OneClick.Application.DependencyInjectionExtension).GetTypeInfo().Assembly;
 
             containerBuilder
                 .RegisterAssemblyTypes(new[] { applicationAssembly })
@@ -455,7 +455,7 @@ namespace OneClickUI.IoC
             foreach (var openType in openTypes)
             {
                 containerBuilder
-                    .RegisterAssemblyTypes(new[] { typeof(DependencyInjectionExtension).GetTypeInfo().Assembly })
+                    .RegisterAssemblyTypes(new[] { typeof(OneClick.Application.DependencyInjectionExtension).GetTypeInfo().Assembly })
                     .AsClosedTypesOf(openType)
                     .AsImplementedInterfaces();
             }

@@ -16,9 +16,10 @@ public class TicketData : ITicketData
 }
 
 /// <summary>
-/// The component the ticket is about; it becomes the ticket's service id.
+/// The component the ticket is about, with its category when known; it becomes the ticket's
+/// service id.
 /// </summary>
-public record MainComponentId(string Id);
+public record MainComponentId(string Id, string? CategoryId = null);
 
 /// <summary>
 /// The error the user met: its code and the error texts that came with it.
@@ -36,8 +37,9 @@ public record DiagnosisDeviceData(string? SystemNumber, string? HardwareId, bool
 public record VehicleData(string? VehicleId, string? ControlUnit);
 
 /// <summary>
-/// The link under which the ticket's support package can be fetched.
+/// The link under which the ticket's support package can be fetched; the id names the package
+/// at the support package service.
 /// </summary>
-public record AttachmentLink(string Deeplink);
+public record AttachmentLink(Guid DeeplinkId, string Deeplink);
 
 public record SourceApplication(string Label);

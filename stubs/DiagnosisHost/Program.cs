@@ -32,6 +32,14 @@ internal static class Program
         diagnosis.OnError += (sender, e) => Report($"error: {e.Title}: {e.Message} {e.Details}", () => failed = true);
         diagnosis.OnFinished += (sender, e) => Report("finished", () => finished = true);
 
+        TimeSpan QuietFor()
+        {
+            lock (diagnosis)
+            {
+                return DateTime.Now - lastEvent;
+            }
+        }
+
         void Report(string line, Action mark = null)
         {
             lock (diagnosis)
@@ -77,7 +85,7 @@ internal static class Program
         {
             Thread.Sleep(50);
         }
-        while (DateTime.Now - lastEvent < TimeSpan.FromMilliseconds(300))
+        while (QuietFor() < TimeSpan.FromMilliseconds(300))
         {
             Thread.Sleep(50);
         }

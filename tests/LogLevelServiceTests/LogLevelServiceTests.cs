@@ -76,35 +76,27 @@ public sealed class RunningService : IDisposable
 public class LogLevelServiceTests(RunningService service) : IClassFixture<RunningService>
 {
     /// <summary>
-    /// Requests the level and waits until the service has written its final status line. The
-    /// writer truncates the file before it writes, so a busy machine may let the service read it
-    /// empty and finish level 0 instead; the request is then made again, as a client would.
+    /// Requests the level through Manager and waits for its notice that the change is finished.
+    /// The writer truncates the file before it writes, so a busy machine may let the service read
+    /// it empty and finish level 0 instead; the request is then made again, as a client would.
     /// </summary>
-    private string[] ChangeTo(int level)
+    private ChangeFile ChangeTo(int level)
     {
         for (int request = 0; request < 3; request++)
         {
-            new Manager(service.InfoFile, service.ChangeFile).ChangeLogLevel(level);
-            for (int i = 0; i < 200; i++)
-            {
-                Thread.Sleep(100);
-                var lines = File.ReadAllLines(service.ChangeFile);
-                if (lines.Length > 1 && (lines[1] == "Done" || lines[1] == "Failed"))
-                {
-                    if (lines[0] == level.ToString()) return lines;
-                    break;
-                }
-            }
+            var finished = new TaskCompletionSource<ChangeFile>();
+            var manager = new Manager(service.InfoFile, service.ChangeFile);
+            manager.ChangeFileChanged += changeFile => finished.TrySetResult(changeFile);
+            manager.ChangeLogLevel(level);
+            if (finished.Task.Wait(20000) && finished.Task.Result.LogLevel == level) return finished.Task.Result;
         }
-        throw new TimeoutException("The service did not finish the change to " + level);
+        throw new TimeoutException("Manager was not told that the change to " + level + " is finished");
     }
 
     [Fact]
     public void ChangeToConfiguredLevelRunsItsTasksAndUpdatesTheInfoFile()
     {
-        var lines = ChangeTo(2);
-
-        Assert.Equal("Done", lines[1]);
+        Assert.Equal(ChangeStatus.Done, ChangeTo(2).ChangeStatus);
         Assert.Contains("DEBUG", File.ReadAllText(service.Target));
         Assert.True(File.Exists(Path.Combine(service.Root, "LogLevel", "config", "logging.applied")));
         Assert.Equal("2", File.ReadAllLines(service.InfoFile)[0]);
@@ -115,10 +107,10 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
     {
         File.Delete(service.Target);
 
-        var lines = ChangeTo(3);
+        var changeFile = ChangeTo(3);
 
-        Assert.Equal("Failed", lines[1]);
-        Assert.StartsWith("20;", lines[2]);
+        Assert.Equal(ChangeStatus.Failed, changeFile.ChangeStatus);
+        Assert.Equal(Message.PreconditionFailed, changeFile.ErrorMessages.Single().Code);
         Assert.False(File.Exists(service.Target));
     }
 
@@ -128,22 +120,30 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
         new InfoFileManager(service.InfoFile) { InfoFile = new InfoFile(1) }.Save();
         File.Delete(service.Target);
 
-        var lines = ChangeTo(1);
-
-        Assert.Equal("Done", lines[1]);
+        Assert.Equal(ChangeStatus.Done, ChangeTo(1).ChangeStatus);
         Assert.False(File.Exists(service.Target));
     }
 
     [Fact]
     public void ChangeIsRefusedWhileAnotherIsRunning()
     {
-        // The format's lines end in CR LF and the reader splits on each newline character, so the
-        // status is the third entry. Here the newline is LF alone: CR is written as LF to give the
-        // reader the same entries.
         string changeFile = Path.Combine(service.Root, "running.txt");
-        File.WriteAllText(changeFile, "2\r\nRunning".Replace('\r', '\n'));
+        new ChangeFileManager(changeFile) { ChangeFile = new ChangeFile(2, ChangeStatus.Running) }.Save();
 
         Assert.Throws<ChangeFileInProgressException>(() => new Manager(service.InfoFile, changeFile).ChangeLogLevel(1));
         Assert.Equal(ChangeStatus.Running, new ChangeFileManager(changeFile).Load().ChangeFile.ChangeStatus);
+    }
+
+    [Fact]
+    public void FailedChangeFileReadsBackItsStatusAndMessageWhicheverNewlineItWasWrittenWith()
+    {
+        string changeFile = Path.Combine(service.Root, "failed.txt");
+        File.WriteAllText(changeFile, "3\r\nFailed\r\n20;Precondition failed;no-such-program\r\n");
+
+        var read = new ChangeFileManager(changeFile).Load().ChangeFile;
+
+        Assert.Equal(ChangeStatus.Failed, read.ChangeStatus);
+        Assert.Equal(20, read.ErrorMessages.Single().Code);
+        Assert.Equal("no-such-program", read.ErrorMessages.Single().Cause);
     }
 }

@@ -16,9 +16,9 @@ namespace SupportTool.LogLevel.Change
                 return new ChangeFile();
             }
 
-            // Splitting on each newline character leaves an empty entry between lines of files
-            // written with a Windows newline.
-            var lines = content.Split(System.Environment.NewLine.ToCharArray());
+            // Splitting on CR and LF without the empty entries reads the lines of files written
+            // with either newline.
+            var lines = content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             if (lines.Length == 0)
             {
@@ -32,7 +32,7 @@ namespace SupportTool.LogLevel.Change
             }
 
             // Too few lines or an unknown name falls back to None.
-            if (lines.Length < 3 || !Enum.TryParse(lines[2], out status))
+            if (lines.Length < 2 || !Enum.TryParse(lines[1], out status))
             {
                 status = ChangeStatus.None;
             }

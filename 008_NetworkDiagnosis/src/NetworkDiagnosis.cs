@@ -128,9 +128,7 @@ namespace NetworkDiagnosis
             try
             {
                 UpdateStatus(LocalizedStrings.Status_WriteResultFile_Started);
-                // A path separator is always inserted, so a reportPath already ending in a
-                // backslash yields a doubled one, e.g. "C:\r\" gives "C:\r\\networkinfo.xml".
-                string resultFilePath = reportPath + "\\" + ReportTxtName;
+                string resultFilePath = Path.Combine(reportPath, ReportTxtName);
                 WriteResultFile(resultDocument, resultFilePath);
                 try
                 {

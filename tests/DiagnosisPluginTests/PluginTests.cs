@@ -142,8 +142,7 @@ public sealed class PluginTests : IDisposable
     {
         var (_, output) = Host("NetworkDiagnosis.dll");
 
-        // The plug-in glues the report's path with a Windows separator.
-        string report = _report + "\\networkinfo.xml";
+        string report = Path.Combine(_report, "networkinfo.xml");
         Assert.Contains($"result: {report} (Html)", output);
         Assert.Contains("<NetworkInterfaces>", File.ReadAllText(report));
         Assert.True(File.Exists(Path.Combine(_report, "NetworkDiagnosis.xsl")));

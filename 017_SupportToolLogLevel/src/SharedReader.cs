@@ -12,7 +12,7 @@ namespace SupportTool.LogLevel
         /// Read a shared file
         /// </summary>
         /// <param name="file">Filename incl path to the file</param>
-        /// <returns>Returns the read string</returns>
+        /// <returns>Returns the read string, or null when the file stays empty or unreadable</returns>
         public static string Read(string file)
         {
             // A missing file gives null at once instead of waiting through the retries.
@@ -21,8 +21,8 @@ namespace SupportTool.LogLevel
                 return null;
             }
 
-            // Up to ten tries 100 ms apart, so about one second at most before giving up with
-            // null.
+            // Up to ten tries 100 ms apart, so about one second at most before a file that
+            // stays empty or unreadable gives null.
             var attempts = 10;
             while (attempts > 0)
             {
@@ -37,13 +37,16 @@ namespace SupportTool.LogLevel
                         content = f.ReadToEnd();
                     }
 
-                    return content;
+                    // An empty read counts as a failed one: the writer may have emptied the file
+                    // and not yet written its content.
+                    if (content.Length > 0) return content;
                 }
                 catch (IOException)
                 {
-                    new ManualResetEvent(false).WaitOne(100);
-                    attempts--;
                 }
+
+                new ManualResetEvent(false).WaitOne(100);
+                attempts--;
             }
 
             return null;

@@ -76,21 +76,17 @@ public sealed class RunningService : IDisposable
 public class LogLevelServiceTests(RunningService service) : IClassFixture<RunningService>
 {
     /// <summary>
-    /// Requests the level through Manager and waits for its notice that the change is finished.
-    /// The writer truncates the file before it writes, so a busy machine may let the service read
-    /// it empty and finish level 0 instead; the request is then made again, as a client would.
+    /// Requests the level through Manager and waits for its notice that the change to that level
+    /// is finished. Within one process a notice of the change before can still come late.
     /// </summary>
     private ChangeFile ChangeTo(int level)
     {
-        for (int request = 0; request < 3; request++)
-        {
-            var finished = new TaskCompletionSource<ChangeFile>();
-            var manager = new Manager(service.InfoFile, service.ChangeFile);
-            manager.ChangeFileChanged += changeFile => finished.TrySetResult(changeFile);
-            manager.ChangeLogLevel(level);
-            if (finished.Task.Wait(20000) && finished.Task.Result.LogLevel == level) return finished.Task.Result;
-        }
-        throw new TimeoutException("Manager was not told that the change to " + level + " is finished");
+        var finished = new TaskCompletionSource<ChangeFile>();
+        var manager = new Manager(service.InfoFile, service.ChangeFile);
+        manager.ChangeFileChanged += changeFile => { if (changeFile.LogLevel == level) finished.TrySetResult(changeFile); };
+        manager.ChangeLogLevel(level);
+        if (!finished.Task.Wait(20000)) throw new TimeoutException("Manager was not told that the change to " + level + " is finished");
+        return finished.Task.Result;
     }
 
     [Fact]
@@ -145,5 +141,23 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
         Assert.Equal(ChangeStatus.Failed, read.ChangeStatus);
         Assert.Equal(20, read.ErrorMessages.Single().Code);
         Assert.Equal("no-such-program", read.ErrorMessages.Single().Cause);
+    }
+
+    [Fact]
+    public void ChangeFileReadWhileItIsStillEmptyWaitsForItsContent()
+    {
+        string changeFile = Path.Combine(service.Root, "empty.txt");
+        File.WriteAllText(changeFile, "");
+        var writer = Task.Run(() =>
+        {
+            Thread.Sleep(300);
+            new ChangeFileManager(changeFile) { ChangeFile = new ChangeFile(2, ChangeStatus.New) }.Save();
+        });
+
+        var read = new ChangeFileManager(changeFile).Load().ChangeFile;
+
+        writer.Wait();
+        Assert.Equal(2, read.LogLevel);
+        Assert.Equal(ChangeStatus.New, read.ChangeStatus);
     }
 }

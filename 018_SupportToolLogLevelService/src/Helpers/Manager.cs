@@ -83,7 +83,6 @@ namespace SupportTool.LogLevel.Service.Helpers
 			var cf = new ChangeFile(logLevel, ChangeStatus.New);
 
 			_changeFileManager.ChangeFile = cf;
-			_changeFileManager.Save();
 
 			var path = Path.GetDirectoryName(_changeFileManager.Filename);
 			if (path == null) throw new ChangeFileDoesNotExists(_changeFileManager.ChangeFile);
@@ -93,6 +92,7 @@ namespace SupportTool.LogLevel.Service.Helpers
 			var file = Path.GetFileName(_changeFileManager.Filename);
 
 			_setupFileWatcher(path, file);
+			_changeFileManager.Save();
 		}
 
 		public static LogLevelConfiguration LoadConfiguration(string filename)

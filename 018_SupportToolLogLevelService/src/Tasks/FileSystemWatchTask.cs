@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Common.Logging;
 using SupportTool.Helper.Services;
@@ -92,6 +93,7 @@ namespace SupportTool.LogLevel.Service.Tasks
             _watcher.Dispose();
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void OnFileEventFetched(object sender, FileSystemEventArgs e)
         {
             Logger.Debug(e.Name + ": " + e.FullPath);

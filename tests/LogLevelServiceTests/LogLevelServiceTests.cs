@@ -77,13 +77,13 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
 {
     /// <summary>
     /// Requests the level through Manager and waits for its notice that the change to that level
-    /// is finished. Within one process a notice of the change before can still come late.
+    /// is finished.
     /// </summary>
     private ChangeFile ChangeTo(int level)
     {
         var finished = new TaskCompletionSource<ChangeFile>();
         var manager = new Manager(service.InfoFile, service.ChangeFile);
-        manager.ChangeFileChanged += changeFile => { if (changeFile.LogLevel == level) finished.TrySetResult(changeFile); };
+        manager.ChangeFileChanged += changeFile => finished.TrySetResult(changeFile);
         manager.ChangeLogLevel(level);
         if (!finished.Task.Wait(20000)) throw new TimeoutException("Manager was not told that the change to " + level + " is finished");
         return finished.Task.Result;
@@ -118,6 +118,28 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
 
         Assert.Equal(ChangeStatus.Done, ChangeTo(1).ChangeStatus);
         Assert.False(File.Exists(service.Target));
+    }
+
+    [Fact]
+    public void ManagerThatWasToldStaysQuietWhenTheChangeFileIsWrittenAgain()
+    {
+        int notices = 0;
+        var told = new ManualResetEventSlim();
+        var manager = new Manager(service.InfoFile, service.ChangeFile);
+        manager.ChangeFileChanged += _ => { Interlocked.Increment(ref notices); told.Set(); };
+        // The service does not watch while it reads its own last write of the test before; let it finish.
+        Thread.Sleep(1000);
+        manager.ChangeLogLevel(2);
+        Assert.True(told.Wait(20000));
+        Thread.Sleep(1000);
+        int before = Volatile.Read(ref notices);
+
+        var changeFile = new ChangeFileManager(service.ChangeFile).Load().ChangeFile;
+        new ChangeFileManager(service.ChangeFile) { ChangeFile = changeFile }.Save();
+        new ChangeFileManager(service.ChangeFile).Load();
+        Thread.Sleep(1000);
+
+        Assert.Equal(before, Volatile.Read(ref notices));
     }
 
     [Fact]

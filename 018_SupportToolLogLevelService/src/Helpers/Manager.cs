@@ -72,6 +72,7 @@ namespace SupportTool.LogLevel.Service.Helpers
 			
 			ChangeFileChanged?.Invoke(manager.ChangeFile);
 
+			((FileSystemWatcher) sender).EnableRaisingEvents = false;
 			_changeFileWatcher = null;
 		}
 

@@ -35,11 +35,15 @@ namespace BackendserverAvailabilityDiagnosis
             // limited to TLS 1.2 from here on.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             OverallStatus = BackendServerStatus.Available;
+            // An empty array, not null, so RunDiagnosis can enumerate it when loading bails
+            // out early.
+            BackendServerGroups = new BackendServerGroup[0];
 
             try
             {
-                // When a key is missing, the rest of this block is skipped: BackendServerGroups
-                // stays null and the paths stay unset. The load below then fails on a null path.
+                // When a key is missing, the rest of this block is skipped and the paths after it
+                // stay unset. Without the server list path the load below finds no file and the
+                // list stays empty.
                 _schemaPath = ConfigSettings.GetValueFromKey("BackendServersValidatingSchema").ToString();
                 Logger.Debug("BackendServersValidatingSchema: " + _schemaPath);
 
@@ -47,10 +51,6 @@ namespace BackendserverAvailabilityDiagnosis
                 Logger.Debug("BackendServersConfigPath: " + _configPath);
 
                 OverallStatusFilePath = ConfigSettings.GetValueFromKey("BackendservercheckOverallResultPath").ToString();
-
-                // An empty array, not null, so RunDiagnosis can enumerate it when loading bails
-                // out early.
-                BackendServerGroups = new BackendServerGroup[0];
             }
             catch (Exception e)
             {
@@ -104,6 +104,8 @@ namespace BackendserverAvailabilityDiagnosis
             // different stamp and discards its result, so a newer run's statuses are never
             // overwritten.
             _timestampOfRecentCheck = timestampOfThisCheck;
+            // Each run starts Available, so an earlier run's NotAvailable does not stay.
+            OverallStatus = BackendServerStatus.Available;
 
             // Aborting the previous run's requests makes their probes return fast. RemoveRequest
             // then reports them as aborted.

@@ -52,10 +52,10 @@ namespace NetworkDiagnosis
             TryToDetectNetworkAdapters(controller_log_doc, rootElement);
             TryToDetectSystemConfiguration(controller_log_doc, rootElement);
             TryToCheckConnections(controller_log_doc, rootElement);
-            // Finished is raised before the file is written, so a write error or the result event
-            // arrives after the host has seen the diagnosis finish.
-            FireOnFinished();
+            // Finished is raised after the file is written, so a write error or the result event
+            // reaches the host before it sees the diagnosis finish.
             TryToWriteResultFile(controller_log_doc, reportPath);
+            FireOnFinished();
         }
 
         public override void StopDiagnosis()

@@ -42,11 +42,12 @@ namespace OneClickUI
 
         private void ShowUnhandledException(DispatcherUnhandledExceptionEventArgs ex)
         {
+            // Prevent default unhandled exception processing; set before the handler returns,
+            // since the dispatcher reads it then.
+            ex.Handled = true;
+
             Current.Dispatcher.BeginInvoke(() =>
             {
-                // Prevent default unhandled exception processing
-                ex.Handled = true;
-
                 const string Message = "An (unexpected) exception occurred and was caught by OneClick AppDispatcherUnhandledException method.";
                 Logger.LogError(ex.Exception, Message);
                 

@@ -17,6 +17,7 @@ namespace OneClickUI
     public class MainViewModel : ObservableObject
     {
         private readonly IMediator _mediator;
+        private bool _containerCreationSuccessful;
         private bool _deviceIsOffline;
         private bool _loadingDataInProgress;
         private PageNavigationViewModel? _pageNavigationViewModel;
@@ -33,8 +34,8 @@ namespace OneClickUI
 
         public bool ContainerCreationSuccessful
         {
-            get => _deviceIsOffline;
-            private set => SetProperty(ref _deviceIsOffline, value);
+            get => _containerCreationSuccessful;
+            private set => SetProperty(ref _containerCreationSuccessful, value);
         }
 
         public bool DeviceIsOffline

@@ -77,6 +77,26 @@ public sealed class PluginTests : IDisposable
     }
 
     [Fact]
+    public void BackendServerCheckWithoutItsServerListSettingReportsNoServers()
+    {
+        string plugin = Path.Combine(_report + "-plugin", "BackendserverAvailabilityDiagnosis.dll");
+        Directory.CreateDirectory(Path.GetDirectoryName(plugin));
+        File.Copy("BackendserverAvailabilityDiagnosis.dll", plugin);
+        File.WriteAllLines(plugin + ".config", File.ReadAllLines("BackendserverAvailabilityDiagnosis.dll.config").Where(line => !line.Contains("BackendServersConfigPath")));
+        try
+        {
+            var (exitCode, output) = Host(plugin);
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("result: " + Path.Combine(_report, "BackendserverAvailability.html"), output);
+        }
+        finally
+        {
+            Directory.Delete(Path.GetDirectoryName(plugin), true);
+        }
+    }
+
+    [Fact]
     public void TooltipHistoryIsTheConfiguredFile()
     {
         var (exitCode, output) = Host("TooltipHistoryDiagnosis.dll");
@@ -144,6 +164,7 @@ public sealed class PluginTests : IDisposable
 
         string report = Path.Combine(_report, "networkinfo.xml");
         Assert.Contains($"result: {report} (Html)", output);
+        Assert.True(output.IndexOf("result:") < output.IndexOf("finished"));
         Assert.Contains("<NetworkInterfaces>", File.ReadAllText(report));
         Assert.True(File.Exists(Path.Combine(_report, "NetworkDiagnosis.xsl")));
         File.Delete(report);

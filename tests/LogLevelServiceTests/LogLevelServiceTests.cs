@@ -101,6 +101,7 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
     [Fact]
     public void FailingPreconditionEndsFailedWithCode20AndCopiesNothing()
     {
+        new InfoFileManager(service.InfoFile) { InfoFile = new InfoFile(1) }.Save();
         File.Delete(service.Target);
 
         var changeFile = ChangeTo(3);
@@ -108,6 +109,7 @@ public class LogLevelServiceTests(RunningService service) : IClassFixture<Runnin
         Assert.Equal(ChangeStatus.Failed, changeFile.ChangeStatus);
         Assert.Equal(Message.PreconditionFailed, changeFile.ErrorMessages.Single().Code);
         Assert.False(File.Exists(service.Target));
+        Assert.Equal("1", File.ReadAllLines(service.InfoFile)[0]);
     }
 
     [Fact]

@@ -87,14 +87,15 @@ public class SupportPackageCreationRunner : ISupportPackageCreationRunner
             // sessions.
             var mutexName = "Global\\{" + mutexId + "}";
 
-            var semaphoreObject = new Semaphore(1, 1, mutexName);
+            using var semaphoreObject = new Semaphore(1, 1, mutexName);
+            var acquired = false;
 
             try
             {
                 _logger.LogDebug("Acquiring semaphore ... ");
-                // The wait result is ignored, so after ten minutes the run proceeds even if
-                // another holder still has the semaphore.
-                semaphoreObject.WaitOne(TimeSpan.FromMinutes(BifSemaphoreTimeoutInMinutes));
+                // After ten minutes the run proceeds even if another holder still has the
+                // semaphore; it then does not release what it never acquired.
+                acquired = semaphoreObject.WaitOne(TimeSpan.FromMinutes(BifSemaphoreTimeoutInMinutes));
                 _logger.LogDebug("...semaphore acquired.");
 
                 await RunSynchronized(cliSession);
@@ -102,19 +103,20 @@ public class SupportPackageCreationRunner : ISupportPackageCreationRunner
             catch (Exception e)
             {
                 _logger.LogError(e, "The following unexpected exception occured.");
+                throw;
             }
             finally
             {
                 _logger.LogDebug("Releasing semaphore.");
-                // Release runs even when the wait timed out, which can raise
-                // SemaphoreFullException; the outer catch logs that.
-                semaphoreObject.Release();
+                if (acquired) semaphoreObject.Release();
                 _logger.LogDebug("Semaphore released.");
             }
         }
         catch (Exception e)
         {
+            // Rethrown, so a package that was not built is not reported as created.
             _logger.LogError(e, "Could not acquire semaphore.");
+            throw;
         }
     }
 
@@ -170,11 +172,12 @@ public class SupportPackageCreationRunner : ISupportPackageCreationRunner
 
         // The token source also cancels itself after the same timeout, so either the deadline
         // check or the timer stops the retries.
-        var cancellationTokenSource = new CancellationTokenSource(argumentProperties.Timeout ?? TimeSpan.FromDays(BifDefaultTimeOutInDays));
+        using var cancellationTokenSource = new CancellationTokenSource(argumentProperties.Timeout ?? TimeSpan.FromDays(BifDefaultTimeOutInDays));
 
         // Retries forever every five seconds on SystemServiceException; only cancellation ends the
-        // loop, and ExecuteAndCaptureAsync returns the outcome instead of throwing.
-        await Policy.Handle<SystemServiceException>()
+        // loop, and ExecuteAndCaptureAsync returns the outcome instead of throwing. A failed
+        // outcome is handed to Run as a SystemServiceException.
+        var outcome = await Policy.Handle<SystemServiceException>()
             .WaitAndRetryForeverAsync(
                 retryAttempt => TimeSpan.FromSeconds(BifRetryWaitTimeInSeconds),
                 (exception, timespan) =>
@@ -197,5 +200,7 @@ public class SupportPackageCreationRunner : ISupportPackageCreationRunner
                     .Create(_loggerFactory, applicationProperties.BaseAddress)
                     .RunSystemServiceExecutors(argumentProperties.PackageId, session.SessionId);
             }, cancellationTokenSource.Token);
+        if (outcome.Outcome == OutcomeType.Failure)
+            throw new SystemServiceException("System context preconditions were not executed.", outcome.FinalException);
     }
 }

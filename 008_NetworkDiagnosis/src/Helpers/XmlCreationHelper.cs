@@ -10,9 +10,10 @@ namespace NetworkDiagnosis.Helpers
 	public static class XmlCreationHelper
 	{
 		/// <summary>
-		/// Matches characters outside the XML character ranges.
+		/// Matches characters outside the XML character ranges; a character above U+FFFF is a
+		/// surrogate pair, so only a lone surrogate matches.
 		/// </summary>
-		public const string InvalidXmlCharacterPattern = @"[^\x09\x0A\x0D\x20-\xD7FF\xE000-\xFFFD\x10000-x10FFFF]";
+		public const string InvalidXmlCharacterPattern = @"[^\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD\uD800-\uDFFF]|[\uD800-\uDBFF](?![\uDC00-\uDFFF])|(?<![\uD800-\uDBFF])[\uDC00-\uDFFF]";
 		private const string CollectionValueSeparator = ";";
 
 		private static readonly ILog Logger = LogManager.GetLogger(typeof(XmlCreationHelper));

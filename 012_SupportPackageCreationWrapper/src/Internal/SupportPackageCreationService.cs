@@ -136,7 +136,8 @@ internal class SupportPackageCreationService : ISupportPackageCreationService
             // Only the full paths are passed on, as a JSON array of strings.
             string json = JsonSerializer.Serialize(additionalFiles.Select(af => af.FullName));
 
-            using MemoryMappedFile mmf = MemoryMappedFile.CreateOrOpen(guid, json.Length);
+            // The writer puts the string's UTF-8 bytes behind a length prefix of up to five bytes.
+            using MemoryMappedFile mmf = MemoryMappedFile.CreateOrOpen(guid, System.Text.Encoding.UTF8.GetByteCount(json) + 5);
             using (MemoryMappedViewStream viewStream = mmf.CreateViewStream())
             {
                 // The writer is not flushed or disposed; BinaryWriter has no buffer of its own, so

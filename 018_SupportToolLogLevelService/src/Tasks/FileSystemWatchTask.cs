@@ -219,7 +219,8 @@ namespace SupportTool.LogLevel.Service.Tasks
                 manager.SetChangeIsDone();
             }
 
-            manager.SaveInfoFile(new InfoFile(cf.LogLevel));
+            // A failed change leaves the info file at the level that is still active.
+            if (!changeFailed) manager.SaveInfoFile(new InfoFile(cf.LogLevel));
             manager.SaveChangeFile();
             Logger.Debug("new loglevel set");
         }

@@ -39,7 +39,8 @@ public class XmlValidator
         try
         {
             // The schema file is read again on every call.
-            XmlSchema schema = XmlSchema.Read(new StreamReader(Xsd), null);
+            using var schemaReader = new StreamReader(Xsd);
+            XmlSchema schema = XmlSchema.Read(schemaReader, null);
 
             var settings = new XmlReaderSettings
             {

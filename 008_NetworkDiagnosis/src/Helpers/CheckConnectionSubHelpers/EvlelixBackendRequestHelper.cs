@@ -36,7 +36,7 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
 
             try
             {
-                var result = (HttpWebResponse)WebRequest.Create(EvlelixBackendUrl).GetResponse();
+                using var result = (HttpWebResponse)WebRequest.Create(EvlelixBackendUrl).GetResponse();
 
                 // GetResponse throws WebException for error statuses, so only an exact 200 counts;
                 // other success codes such as 204 record "False".

@@ -43,7 +43,8 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
             {
                 // The reply properties are copied onto the element as attributes by the shared
                 // helper.
-                XmlCreationHelper.AddAttributesFromObjectToXmlElement(new Ping().Send(LocalHostPingAddress), localHostCheckElement);
+                using var ping = new Ping();
+                XmlCreationHelper.AddAttributesFromObjectToXmlElement(ping.Send(LocalHostPingAddress), localHostCheckElement);
             }
             catch (PingException)
             {

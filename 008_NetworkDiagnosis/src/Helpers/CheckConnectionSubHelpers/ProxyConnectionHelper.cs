@@ -52,7 +52,8 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
 
                 try
                 {
-                    XmlCreationHelper.AddAttributesFromObjectToXmlElement(new Ping().Send(webProxy.Address.Host), proxyCheckElement);
+                    using var ping = new Ping();
+                    XmlCreationHelper.AddAttributesFromObjectToXmlElement(ping.Send(webProxy.Address.Host), proxyCheckElement);
                 }
                 catch (PingException)
                 {

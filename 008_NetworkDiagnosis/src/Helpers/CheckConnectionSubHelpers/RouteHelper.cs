@@ -50,9 +50,14 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
             {
                 try
                 {
-                    // On failure routeOutput stays empty, but the wait in finally still runs
-                    // before the exception propagates.
+                    // On failure routeOutput stays empty, and the handle is set so that the wait in
+                    // finally does not hold the exception back.
                     routeOutput = DetectRoutViaCmd(outputWaitHandle);
+                }
+                catch
+                {
+                    outputWaitHandle.Set();
+                    throw;
                 }
                 finally
                 {

@@ -46,7 +46,8 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
             // Unreachable is recorded as Reachable=False, and the check carries on.
             try
             {
-                XmlCreationHelper.AddAttributesFromObjectToXmlElement(new Ping().Send(EvlelixBackendUrl), systemGatewayCheckElement);
+                using var ping = new Ping();
+                XmlCreationHelper.AddAttributesFromObjectToXmlElement(ping.Send(EvlelixBackendUrl), systemGatewayCheckElement);
             }
             catch (PingException)
             {

@@ -24,9 +24,8 @@ namespace NetworkDiagnosis.Helpers.SystemConfigurationSubHelpers
 
 		public static string RemoveInvalidXmlCharcters(string text)
 		{
-			// Every character outside the listed ranges is removed; input with no matching
-			// characters yields an empty string.
-			return Regex.Replace(text, "[^\\x09\\x0A\\x0D\\x20-\\xD7FF\\xE000-\\xFFFD\\x10000-x10FFFF]", string.Empty);
+			// Every character outside the XML character ranges is removed; the rest is kept.
+			return Regex.Replace(text, XmlCreationHelper.InvalidXmlCharacterPattern, string.Empty);
 		}
 
 		internal static void TryToDetectWlanConfiguration(XmlDocument resultDocument, XmlElement configurationsElement)

@@ -39,10 +39,12 @@ public class ZalveTiaApi : IZalveTiaApi
     
     /// <summary>
     /// A missing URL in the reply is returned as a failed result, not thrown. Any exception inside,
-    /// including network and JSON errors, is rethrown as TicketRequestFailedException.
+    /// including network and JSON errors, is rethrown as TicketRequestFailedException, with the
+    /// HTTP status as its code when the backend refused the request.
     /// </summary>
     public async Task<PrepareTicketResult> PrepareTicketAsync(PrepareTicketDto body)
     {
+        HttpResponseMessage? response = null;
         try
         {
             // Serialized only for logging; the request itself is serialized again by
@@ -55,7 +57,6 @@ public class ZalveTiaApi : IZalveTiaApi
             
             Logger.LogInformation($"Request Body: '{serializedBody}'");
             
-            HttpResponseMessage response;
             if (_isLocatedInChina)
             {
                 // Path.Combine uses backslashes on Windows, e.g. "api" + "oneApi/xss/save" gives
@@ -145,7 +146,9 @@ public class ZalveTiaApi : IZalveTiaApi
         }
         catch (Exception ex)
         {
-            throw new TicketRequestFailedException(ex.Message, ex);
+            // A refusal whose reply cannot be read keeps its HTTP status as the code, so 401 and
+            // 403 still lead to the token refresh.
+            throw new TicketRequestFailedException(ex.Message, ex, response is { IsSuccessStatusCode: false } ? (int)response.StatusCode : -1);
         }
     }
 }

@@ -99,13 +99,13 @@ public class ZalveTiaClient : IZalveTiaClient
                                                  // Created inside the retried delegate so the second
                                                  // attempt gets a fresh handler and client with the
                                                  // refreshed tokens.
-                                                 var httpClientHandler = new HttpClientHandler();
+                                                 using var httpClientHandler = new HttpClientHandler();
                     
                                                  // The proxy is chosen per base URL, so the China
                                                  // endpoint may use a different proxy.
                                                  httpClientHandler.Proxy = _networkInformationService.GetWebProxy(basePath);
 
-                                                 var httpClient = await _openIdConnectService.GetAuthenticatedHttpClient(httpClientHandler);
+                                                 using var httpClient = await _openIdConnectService.GetAuthenticatedHttpClient(httpClientHandler);
                     
                                                  IZalveTiaApi bifTicketCreationApi = _zalveTiaApiFactory.Create(httpClient, basePath, isLocatedInChina);
 

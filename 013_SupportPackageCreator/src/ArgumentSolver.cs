@@ -33,9 +33,8 @@ namespace SupportPackageCreator
 
                 if(arg.Contains('=' ))
                 {
-                    // Only the text between the first and second '=' is kept, so a value
-                    // containing '=' is cut short.
-                    string[] parts = arg.Split('=');
+                    // Split at the first '=' only, so a value containing '=' is kept whole.
+                    string[] parts = arg.Split(new[] { '=' }, 2);
                     argPair = parts[0];
                     val = parts[1];
                     val = val.TrimStart('"').TrimEnd('"');

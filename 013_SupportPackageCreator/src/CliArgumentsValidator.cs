@@ -148,9 +148,9 @@ public class CliArgumentsValidator
     {
         CliErrorCodes result = CliErrorCodes.Error_NoError;
 
-        // Accepts only whole numbers, so suffixed values such as "5m", which Arguments.GetTimespan
-        // understands, fail validation here.
-        if (!int.TryParse(_timeoutCli, out _))
+        // Accepts what Arguments.GetTimespan understands: whole numbers with an optional d, h, m
+        // or s suffix, such as "5m".
+        if (new Arguments { { CliParamNames.Timeout, _timeoutCli! } }.GetTimespan(CliParamNames.Timeout, int.MinValue) == int.MinValue)
         {
             result = CliErrorCodes.Error_TimeoutInvalid;
         }

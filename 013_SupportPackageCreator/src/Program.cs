@@ -86,28 +86,30 @@ internal class Program
             }
             catch (PackageNotFoundException e)
             {
-                // These branches only print a code and the process still ends with exit status 0;
-                // other exception types propagate and end the process unhandled.
+                // These branches print the code and end the process with it as exit status; other
+                // exception types propagate and end the process unhandled.
                 _logger.LogError(e, $"Program exits with code '{1}'.{Environment.NewLine}See log file for more information.");
                 Console.WriteLine($"Program exits with code '{1}'.{Environment.NewLine}See log file for more information.");
+                Environment.ExitCode = (int)CliErrorCodes.Error_PackageIdUnknown;
             }
             catch (TargetFolderNotFoundException)
             {
                 _logger.LogError($"Program exits with code '{3}'.{Environment.NewLine}See log file for more information.");
                 Console.WriteLine($"Program exits with code '{3}'.{Environment.NewLine}See log file for more information.");
+                Environment.ExitCode = (int)CliErrorCodes.Error_TargetFileInvalid;
             }
         }
     }
 
     /// <summary>
     /// Looks for a bare "settings" argument followed by a file name. If "settings" is the last
-    /// argument, the index lookup throws.
+    /// argument, no file name follows and the default is used.
     /// </summary>
     internal static string GetSettingsFileNameFromCommandLine()
     {
         // Compares the exact token, so "--settings" or "settings=x" is not recognised here.
         int index = Environment.GetCommandLineArgs().ToList().FindIndex(arg => arg.Equals("settings"));
-        if(index < 0)
+        if(index < 0 || index + 1 >= Environment.GetCommandLineArgs().Length)
             return "appsettings.json";
 
         return Environment.GetCommandLineArgs()[index + 1];

@@ -28,8 +28,7 @@ namespace SupportTool.LogLevel
 
         /// <summary>
         /// Tries the write up to five times, pausing 100 ms after each failure; setting attempts to
-        /// 0 on success ends the loop, and after the fifth failure the content is dropped with no
-        /// exception.
+        /// 0 on success ends the loop, and the fifth failure throws an IOException.
         /// </summary>
         protected static void WriteContent(string content, string filename)
         {
@@ -43,6 +42,7 @@ namespace SupportTool.LogLevel
                 else
                 {
                     attempts--;
+                    if (attempts == 0) throw new IOException("Could not write " + filename);
                     Logger.Debug("do another try in 100ms; " + attempts + " tries left");
                     Thread.Sleep(100);
                 }

@@ -45,7 +45,7 @@ namespace SupportTool.LogLevel
                 {
                 }
 
-                new ManualResetEvent(false).WaitOne(100);
+                Thread.Sleep(100);
                 attempts--;
             }
 

@@ -89,9 +89,6 @@ namespace WindowsDiagnosis
             try
             {
                 Logger.Info("Windows diagnosis finished.");
-                // Finished is raised before the result or error, so listeners see finish first and
-                // then either one result or one error.
-                this.FireOnFinished();
 
                 // The tool writes its report relative to WorkingDirectory, so this path must match
                 // ExeArguments and the directory set in RunWindowsDiagnosis; changing
@@ -112,6 +109,10 @@ namespace WindowsDiagnosis
                             LocalizedStrings.WindowsDiagnosisName, LocalizedStrings.WindowsDiagnosisCancelled, string.Empty);
                     this.FireOnError(errorEvent);
                 }
+
+                // Finished is raised after the result or error, so listeners see either one
+                // result or one error before the finish.
+                this.FireOnFinished();
             }
             catch (Exception e)
             {
@@ -135,7 +136,7 @@ namespace WindowsDiagnosis
 
                 // UseShellExecute is false so WorkingDirectory is the new process's current
                 // directory, which is where the relative report path resolves.
-                var exeProcess = new Process
+                using var exeProcess = new Process
                 {
                     EnableRaisingEvents = true,
                     StartInfo =

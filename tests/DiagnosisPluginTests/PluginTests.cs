@@ -113,6 +113,7 @@ public sealed class PluginTests : IDisposable
         Assert.Equal(0, exitCode);
         string report = Path.Combine(_report, "msinfo.txt");
         Assert.Contains($"result: {report} (TxtFile)", output);
+        Assert.True(output.IndexOf("result:") < output.IndexOf("finished"));
         Assert.Contains("[System Summary]", File.ReadAllText(report));
     }
 

@@ -85,7 +85,7 @@ public sealed class CliTests : IDisposable
     [InlineData("--package=NOPE --target-file=/tmp/x.zip", 1)]
     [InlineData("--package=DIAGNOSIS --target-file=x.zip", 3)]
     [InlineData("--package=DIAGNOSIS --target-file=/tmp/x.zip --split-size=big", 5)]
-    [InlineData("--package=DIAGNOSIS --target-file=/tmp/x.zip --timeout=5m", 9)]
+    [InlineData("--package=DIAGNOSIS --target-file=/tmp/x.zip --timeout=soon", 9)]
     public void BadArgumentsEndWithTheirCodeAndTheHint(string arguments, int expectedExitCode)
     {
         var (exitCode, output) = Run(arguments);

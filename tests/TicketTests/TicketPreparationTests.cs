@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Net;
 using Autofac;
 using OneClick.Application.Authentication.Interfaces;
 using OneClick.Application.Common.Exceptions;
@@ -135,19 +136,60 @@ public class TicketPreparationTests(TicketBackend backend) : IClassFixture<Ticke
         public Task<HttpClient> GetAuthenticatedHttpClient(HttpClientHandler handler) => signIn.GetAuthenticatedHttpClient(handler);
     }
 
+    /// <summary>
+    /// Registers the sign-in behind a counter of its token refreshes.
+    /// </summary>
+    private static void CountRefreshes(ContainerBuilder builder, Action<CountingSignIn> created) => builder.Register(c =>
+    {
+        var factory = new OpenIdConnectServiceFactory(c.Resolve<IOpenIdConnectServiceFactorySettings>());
+        factory.Initialize().Wait();
+        var signIn = new CountingSignIn(factory.Instance!);
+        created(signIn);
+        return signIn;
+    }).As<IOpenIdConnectServiceFactory>().SingleInstance();
+
     [Fact]
     public async Task SimulatedUnauthorizedAnswerRefreshesTheTokensOnceThenFails()
     {
         SimulationSettings.GeneralDelay = 0;
         CountingSignIn? signIn = null;
-        using var container = Container(simulation: true, more: builder => builder.Register(c =>
-        {
-            var factory = new OpenIdConnectServiceFactory(c.Resolve<IOpenIdConnectServiceFactorySettings>());
-            factory.Initialize().Wait();
-            return signIn = new CountingSignIn(factory.Instance!);
-        }).As<IOpenIdConnectServiceFactory>().SingleInstance());
+        using var container = Container(simulation: true, more: builder => CountRefreshes(builder, created => signIn = created));
         var selection = new ZalveTiaApiFakeResultViewModel("401", ZalveTiaApiFakeResult.Http401Unauthorized, container.Resolve<ZalveTiaApiFakeController>());
         selection.SelectResponseCommand.Execute(null);
+
+        var failure = await Assert.ThrowsAsync<TicketRequestFailedException>(() => container.Resolve<IZalveTiaClient>().PrepareTicketAsync(Ticket()));
+
+        Assert.Equal(401, failure.ErrorCode);
+        Assert.Equal(1, signIn!.Refreshes);
+    }
+
+    [Fact]
+    public async Task UnauthorizedAnswerWithoutBodyRefreshesTheTokensOnceThenFails()
+    {
+        const string refusing = "http://localhost:5094/";
+        using var listener = new HttpListener();
+        listener.Prefixes.Add(refusing);
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                try
+                {
+                    var context = await listener.GetContextAsync();
+                    context.Response.StatusCode = 401;
+                    context.Response.Close();
+                }
+                catch (Exception) when (!listener.IsListening) { }
+            }
+        });
+        CountingSignIn? signIn = null;
+        using var container = Container(more: builder =>
+        {
+            CountRefreshes(builder, created => signIn = created);
+            builder.RegisterInstance<IZalveTiaClientSettings>(new ZalveTiaClientSettings(
+                refusing, refusing, "http://localhost:5096/supportpackages/", "OneClick/Test", "reasonForCallDiagnosis", 500, 10000));
+        });
 
         var failure = await Assert.ThrowsAsync<TicketRequestFailedException>(() => container.Resolve<IZalveTiaClient>().PrepareTicketAsync(Ticket()));
 

@@ -44,7 +44,7 @@ namespace AttachmentPatternParser.Engine
 
                 string? directoryName = _pathInstance.GetDirectoryName(preparedPattern);
                 // A root path or a path with no directory part yields NoPattern.
-                if (directoryName == null)
+                if (string.IsNullOrEmpty(directoryName))
                 {
                     _logger.LogError("Path of pattern does not lead to a directory.");
                     return SeparatedPattern.NoPattern;

@@ -148,8 +148,9 @@ namespace AttachmentPatternParser.SupportPackageFileSetsConverterEngine
                 if (directory.EndsWith("\\*"))
                 {
                     // Trims all trailing '*' and '\' characters, e.g. "C:\Logs\*" becomes
-                    // "C:\Logs".
+                    // "C:\Logs"; a drive root such as "C:\*" keeps its separator.
                     string startPath = directory.TrimEnd('*', '\\');
+                    if (startPath.EndsWith(":")) startPath += "\\";
                     paths.AddRange(ProcessIncludeFileSets(startPath, fileSet.IncludeFileSets, replacementInfos));
 
                     // Limits apply per directory, so with recursion each subfolder can add up to

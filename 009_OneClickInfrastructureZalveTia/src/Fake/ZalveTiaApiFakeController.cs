@@ -24,7 +24,7 @@ public class ZalveTiaApiFakeController : IZalveTiaApi
     {
         // Failure results carry the HTTP code as ErrorCode. Setting 401 or 403 therefore makes
         // ZalveTiaClient refresh tokens and retry once, and since the state stays the same the
-        // retry fails again. A value with no case here throws NotSupportedException, which
+        // retry fails again. A value outside the enum throws NotSupportedException, which
         // ZalveTiaClient logs as unexpected.
         return Task.FromResult(
                                ZalveTiaApiSimulationFakeResult switch
@@ -35,6 +35,10 @@ public class ZalveTiaApiFakeController : IZalveTiaApi
                                                                                                         true,
                                                                                                         ticketUrl:
                                                                                                         "http://www.msftconnecttest.com/connecttest.txt"),
+                                                                                    ZalveTiaApiFakeResult.SuccessButNoData => new
+                                                                                    PrepareTicketResult(
+                                                                                                        preparationSucceeded:
+                                                                                                        true),
                                                                                     ZalveTiaApiFakeResult.Http400BadRequest => new
                                                                                     PrepareTicketResult(
                                                                                                         false,
@@ -65,6 +69,12 @@ public class ZalveTiaApiFakeController : IZalveTiaApi
                                                                                                         errorCode: 500,
                                                                                                         errorMessage:
                                                                                                         "Interner Serverfehler"),
+                                                                                    ZalveTiaApiFakeResult.Code0RemoteNotFound => new
+                                                                                    PrepareTicketResult(
+                                                                                                        false,
+                                                                                                        errorCode: 0,
+                                                                                                        errorMessage:
+                                                                                                        "Gegenstelle nicht gefunden"),
                                                                                     _ => throw new System.NotSupportedException()
                                                                                 });
     }

@@ -65,10 +65,10 @@ namespace OneClick.Infrastructure.ZalveTia.Fake
         /// </summary>
         private async void OnSelectResponse()
         {
-            IsSelected = true;
-            // Cleared before the push so a previous completion is not reported for the new
-            // selection.
+            // Cleared before the push, and before IsSelected notifies the views, so a previous
+            // completion is not reported for the new selection.
             _isHttpResultStateSet = false;
+            IsSelected = true;
 
             await OnSetHttpCommand();
         }

@@ -16,10 +16,9 @@ namespace SupportTool.LogLevel.Info
                 return new InfoFile();
             }
 
-            // Splitting on each character of the newline means "\r\n" yields an empty entry
-            // between lines, so lines[1] is that empty entry in files written with a Windows
-            // newline.
-            var lines = content.Split(System.Environment.NewLine.ToCharArray());
+            // Splitting on CR and LF without the empty entries reads the lines of files written
+            // with either newline.
+            var lines = content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             if (lines.Length == 0)
             {

@@ -30,7 +30,7 @@ namespace AttachmentZipper.Engine.TargetDirectoryPreparations
                     }
                     catch (Exception ex)
                     {
-                        _logger.LogError($"Cannot remove target archive {targetFileFullPath}.", ex);
+                        _logger.LogError(ex, $"Cannot remove target archive {targetFileFullPath}.");
                         // This exception is caught by the outer handler below and wrapped a second
                         // time, so callers see the outer message with this one as its inner
                         // exception.
@@ -40,7 +40,7 @@ namespace AttachmentZipper.Engine.TargetDirectoryPreparations
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Cannot remove target single file: {targetFileFullPath}.", ex);
+                _logger.LogError(ex, $"Cannot remove target single file: {targetFileFullPath}.");
                 throw new TargetArchiveCannotBeRemovedException($"Cannot remove target single file: {targetFileFullPath}.", ex);
             }
         }

@@ -66,7 +66,9 @@ namespace SupportTool.LogLevel.Transaction.Operations
                 // deletes the copied file instead of restoring the empty backup.
                 _deleteTargetFileOnRollback = true;
             }
-            catch
+            // Only a failed restore is passed over; a failed backup stops Execute before the
+            // target is overwritten.
+            catch when (sourceFile == _backupFile)
             {
             }
         }

@@ -1,8 +1,9 @@
 namespace OneClick.Application.Common.Exceptions;
 
 /// <summary>
-/// The ticket backend refused the ticket or could not be asked. ErrorCode is the backend's code,
-/// -1 when it gave none; Content holds its details, such as the invalid fields.
+/// The ticket backend refused the ticket or could not be asked. ErrorCode is the backend's code
+/// (its HTTP status when a refusal cannot be read), -1 when it gave none; Content holds its
+/// details, such as the invalid fields.
 /// </summary>
 [Serializable]
 public class TicketRequestFailedException : Exception
@@ -13,9 +14,9 @@ public class TicketRequestFailedException : Exception
         Content = content;
     }
 
-    public TicketRequestFailedException(string message, Exception innerException) : base(message, innerException)
+    public TicketRequestFailedException(string message, Exception innerException, int errorCode = -1) : base(message, innerException)
     {
-        ErrorCode = -1;
+        ErrorCode = errorCode;
         Content = string.Empty;
     }
 

@@ -11,10 +11,10 @@ public class EngineFactory : IEngineFactory
     {
         // Reads the JSON settings file; a missing file or a missing "Settings" section throws
         // here, before any work on the archive starts.
-        var allSApplicationSettingsFromConfigFile = ApplicationSettingsReader.GetAllSApplicationSettingsFromConfigFile();
+        var applicationSettings = ApplicationSettingsReader.GetAllApplicationSettingsFromConfigFile();
         // Only the size limit is passed on; the archive name and threshold read here are not used
         // in this method.
-        var singleArchiveCreator = GetSingleArchiveCreator(allSApplicationSettingsFromConfigFile.SingleArchiveFileSizeLimitInMB, loggerFactory);
+        var singleArchiveCreator = GetSingleArchiveCreator(applicationSettings.SingleArchiveFileSizeLimitInMB, loggerFactory);
         // Uses the real file-system wrappers, so a test needs its own IEngineFactory.
         var targetDirectoryPreparer = new TargetDirectoryPreparer(
             new PathWrap(),

@@ -9,7 +9,7 @@ namespace AttachmentZipper.Configuration
         /// <summary>
         /// The default path is relative, so it resolves against the current working directory.
         /// </summary>
-        internal static ApplicationSettings GetAllSApplicationSettingsFromConfigFile(string configFilePath = "AttachmentZipperSettings.json")
+        internal static ApplicationSettings GetAllApplicationSettingsFromConfigFile(string configFilePath = "AttachmentZipperSettings.json")
         {
             // The JSON file is required, and so is the "Settings" section: either one missing
             // throws.

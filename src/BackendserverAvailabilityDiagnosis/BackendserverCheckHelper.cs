@@ -246,12 +246,12 @@ namespace BackendserverAvailabilityDiagnosis
                 Logger.Debug($"BackendServer Availability Check for '{uri.AbsoluteUri}' started...");
 
                 // GetResponse() returns a WebResponse so we have to cast it to an HttpWebResponse to get the status code.
-                var webResponseIsHttpWebResponse = (request.GetResponse() as HttpWebResponse);
-                if (webResponseIsHttpWebResponse != null)
+                var httpWebResponse = (request.GetResponse() as HttpWebResponse);
+                if (httpWebResponse != null)
                 {
-                    response = webResponseIsHttpWebResponse;
+                    response = httpWebResponse;
                     Logger.Debug(
-                        $"The BackendServer Availability Check for '{uri.AbsoluteUri}' resulted with '{webResponseIsHttpWebResponse.StatusCode} ({(int) webResponseIsHttpWebResponse.StatusCode}) - {webResponseIsHttpWebResponse.StatusDescription}'.");
+                        $"The BackendServer Availability Check for '{uri.AbsoluteUri}' resulted with '{httpWebResponse.StatusCode} ({(int) httpWebResponse.StatusCode}) - {httpWebResponse.StatusDescription}'.");
                 }
                 else
                 {
@@ -261,12 +261,12 @@ namespace BackendserverAvailabilityDiagnosis
             catch (WebException webException)
             {
                 //ignoring and logging further.
-                var webExceptionResponseIsHttpWebResponse = (webException.Response as HttpWebResponse);
-                if (webExceptionResponseIsHttpWebResponse != null)
+                var exceptionHttpWebResponse = (webException.Response as HttpWebResponse);
+                if (exceptionHttpWebResponse != null)
                 {
-                    response = webExceptionResponseIsHttpWebResponse;
+                    response = exceptionHttpWebResponse;
                     Logger.Info(
-                        $"The BackendServer Availability Check for '{uri.AbsoluteUri}' resulted with '{webExceptionResponseIsHttpWebResponse.StatusCode} ({(int) webExceptionResponseIsHttpWebResponse.StatusCode}) - {webExceptionResponseIsHttpWebResponse.StatusDescription}'.");
+                        $"The BackendServer Availability Check for '{uri.AbsoluteUri}' resulted with '{exceptionHttpWebResponse.StatusCode} ({(int) exceptionHttpWebResponse.StatusCode}) - {exceptionHttpWebResponse.StatusDescription}'.");
                 }
                 else
                 {
@@ -282,7 +282,7 @@ namespace BackendserverAvailabilityDiagnosis
                 response?.Close();
             }
 
-            // It is possible there was another threat raising exceptions for the same request. Therefore, confirm that the request has not been removed yet. 
+            // It is possible there was another thread raising exceptions for the same request. Therefore, confirm that the request has not been removed yet. 
             // If it has been removed previously, discard the exception stack of that request.
             var requestHasNotBeenManuallyAborted = RemoveRequest(request);
             // Any response with headers counts as available, whatever its status code, because the
@@ -306,8 +306,8 @@ namespace BackendserverAvailabilityDiagnosis
             // https get HEAD; other schemes keep the default method.
             var actRes = uri.Scheme == Uri.UriSchemeFtp ? CheckFtpServerAvailability(uri) : CheckHttpServerAvailability(uri);
 
-            string logMSg = actRes == BackendServerStatus.Available ? "BackendServer Availability Check: '" + uri.AbsoluteUri + "' is available." : "BackendServer Availability Check: '" + uri.AbsoluteUri + "' is not available.";
-            Logger.Info(logMSg);
+            string logMessage = actRes == BackendServerStatus.Available ? "BackendServer Availability Check: '" + uri.AbsoluteUri + "' is available." : "BackendServer Availability Check: '" + uri.AbsoluteUri + "' is not available.";
+            Logger.Info(logMessage);
 
 
             return actRes;

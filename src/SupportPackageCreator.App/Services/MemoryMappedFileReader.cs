@@ -32,13 +32,13 @@ public class MemoryMappedFileReader : IMemoryMappedFileReader
 
             // OpenExisting never creates the mapping, so a missing name surfaces as
             // FileNotFoundException and is handled below.
-            using var MemoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.OpenExisting(memoryMappedFilename,
+            using var memoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.OpenExisting(memoryMappedFilename,
                 System.IO.MemoryMappedFiles.MemoryMappedFileRights.FullControl,
                 HandleInheritability.None);
 
             _logger.LogInformation("opened");
 
-            using var accessorStream = MemoryMappedFile.CreateViewStream();
+            using var accessorStream = memoryMappedFile.CreateViewStream();
 
             // BinaryReader.ReadString expects a 7-bit encoded length prefix before the UTF-8
             // bytes, so the writer must use the same framing.

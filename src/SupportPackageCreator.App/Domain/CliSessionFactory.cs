@@ -1,13 +1,11 @@
 using SupportPackageCreator.App.Interfaces;
 using SupportToolSystemWrapper.Interfaces;
-using DateTimeSystem = SupportToolSystemWrapper.Interfaces.IDateTime;
-using IEnvironment = SupportToolSystemWrapper.Interfaces.IEnvironment;
 
 namespace SupportPackageCreator.App.Domain;
 
 public partial class CliSessionFactory : ICliSessionFactory 
 {
-    private readonly DateTimeSystem _dateTimeInstance;
+    private readonly IDateTime _dateTimeInstance;
     private readonly IEnvironment _environmentInstance;
     private readonly IFileInfoFactory _fileInfoFactory;
     private readonly IMemoryMappedFileReader _memoryMappedFileReader;
@@ -16,7 +14,7 @@ public partial class CliSessionFactory : ICliSessionFactory
     public CliSessionFactory(ISupportPackageReader supportPackageReader,
         IMemoryMappedFileReader memoryMappedFileReader,
         IFileInfoFactory fileInfoFactory,
-        DateTimeSystem dateTimeInstance,
+        IDateTime dateTimeInstance,
         IEnvironment environmentInstance)
     {
         _supportPackageReader = supportPackageReader;

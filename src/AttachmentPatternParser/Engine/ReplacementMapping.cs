@@ -71,12 +71,12 @@ namespace AttachmentPatternParser.Engine
             string newValue = originalValue;
             string[] specialFolders = Enum.GetNames(typeof(Environment.SpecialFolder));
 
-            foreach (string sepcialFolder in specialFolders)
+            foreach (string specialFolder in specialFolders)
             {
                 // Names of special folders that share one value parse to the same folder, so each
                 // alias resolves to that folder's path.
-                string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)Enum.Parse(typeof(Environment.SpecialFolder), sepcialFolder));
-                newValue = newValue.Replace(PlaceholderChar + sepcialFolder.ToLowerInvariant() + PlaceholderChar, folderPath);
+                string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)Enum.Parse(typeof(Environment.SpecialFolder), specialFolder));
+                newValue = newValue.Replace(PlaceholderChar + specialFolder.ToLowerInvariant() + PlaceholderChar, folderPath);
             }
 
             newValue = Environment.ExpandEnvironmentVariables(newValue);
@@ -122,10 +122,10 @@ namespace AttachmentPatternParser.Engine
             Dictionary<string, string> replacements = [];
             string[] specialFolders = Enum.GetNames(typeof(Environment.SpecialFolder));
 
-            foreach (string sepcialFolder in specialFolders)
+            foreach (string specialFolder in specialFolders)
             {
-                string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)Enum.Parse(typeof(Environment.SpecialFolder), sepcialFolder));
-                replacements.Add(sepcialFolder.ToLowerInvariant(), folderPath);
+                string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)Enum.Parse(typeof(Environment.SpecialFolder), specialFolder));
+                replacements.Add(specialFolder.ToLowerInvariant(), folderPath);
             }
 
             return replacements;

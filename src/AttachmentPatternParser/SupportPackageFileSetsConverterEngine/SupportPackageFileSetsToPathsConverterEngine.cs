@@ -77,10 +77,7 @@ namespace AttachmentPatternParser.SupportPackageFileSetsConverterEngine
 
                     if (includeFileSet.Range != null)
                     {
-                        if (includeFileSet.Range != null)
-                        {
-                            _logger.LogDebug($"Testing whether the file is too old. Max. range is {includeFileSet.Range}.");
-                        }
+                        _logger.LogDebug($"Testing whether the file is too old. Max. range is {includeFileSet.Range}.");
 
                         _logger.LogDebug("Result of DateTime.Now - LastAccessTime is " + now.Subtract(file.LastWriteTime));
 

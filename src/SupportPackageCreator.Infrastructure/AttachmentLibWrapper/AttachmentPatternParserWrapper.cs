@@ -26,8 +26,8 @@ public class AttachmentPatternParserWrapper : IAttachmentPatternParserWrapper
     /// </summary>
     public IEnumerable<IFileInfo> ConvertFileSetsToPaths(IEnumerable<FileSet> fileSets, SessionId sessionId,  string vehicleId)
     {
-        var attachmentZipperFileSets =  _fileSetConverter.ToAttachmentZipperFileSets(fileSets);
+        var attachmentPatternParserFileSets =  _fileSetConverter.ToAttachmentPatternParserFileSets(fileSets);
 
-        return _supportPackageFileSetsToPathsConverter.GetPaths(attachmentZipperFileSets, new AttachmentPatternParser.SupportPackageFileSetsConverterEngine.ReplacementInfos(sessionId.Id, vehicleId));
+        return _supportPackageFileSetsToPathsConverter.GetPaths(attachmentPatternParserFileSets, new AttachmentPatternParser.SupportPackageFileSetsConverterEngine.ReplacementInfos(sessionId.Id, vehicleId));
     }
 }

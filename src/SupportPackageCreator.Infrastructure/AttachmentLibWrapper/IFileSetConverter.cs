@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using FileSet = SupportPackageCreator.App.Domain.FileSet;
-using AttachmentZipperFileSet = AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet;
+using AttachmentPatternParserFileSet = AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet;
 
 namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
 {
@@ -9,7 +9,7 @@ namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
     /// </summary>
     public interface IFileSetConverter
     {
-        AttachmentZipperFileSet ToAttachmentZipperFileSet(FileSet fileSet);
-        IEnumerable<AttachmentZipperFileSet> ToAttachmentZipperFileSets(IEnumerable<FileSet> fileSets);
+        AttachmentPatternParserFileSet ToAttachmentPatternParserFileSet(FileSet fileSet);
+        IEnumerable<AttachmentPatternParserFileSet> ToAttachmentPatternParserFileSets(IEnumerable<FileSet> fileSets);
     }
 }

@@ -15,19 +15,19 @@ namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
         /// Include sets go through the injected converter; the directory and display name are
         /// copied unchanged.
         /// </summary>
-        public AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet ToAttachmentZipperFileSet(FileSet fileSet)
+        public AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet ToAttachmentPatternParserFileSet(FileSet fileSet)
         {
             return new AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet(
-                _includeFileSetConverter.ToAttachmentZipperIncludeFileSet(fileSet.IncludeFileSets),
+                _includeFileSetConverter.ToAttachmentPatternParserIncludeFileSet(fileSet.IncludeFileSets),
                 fileSet.Directory, fileSet.DisplayName);
         }
 
         /// <summary>
         /// Select is deferred, so conversion runs on enumeration and again on every re-enumeration.
         /// </summary>
-        public IEnumerable<AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet> ToAttachmentZipperFileSets(IEnumerable<FileSet> fileSets)
+        public IEnumerable<AttachmentPatternParser.SupportPackageFileSetsConverterEngine.FileSet> ToAttachmentPatternParserFileSets(IEnumerable<FileSet> fileSets)
         {
-            return fileSets.Select(ToAttachmentZipperFileSet);
+            return fileSets.Select(ToAttachmentPatternParserFileSet);
         }
     }
 }

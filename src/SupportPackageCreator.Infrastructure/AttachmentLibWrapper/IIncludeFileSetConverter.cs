@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using IncludeFileSet = SupportPackageCreator.App.Domain.IncludeFileSet;
-using AttachmentZipperIncludeFileSet = AttachmentPatternParser.SupportPackageFileSetsConverterEngine.IncludeFileSet;
+using AttachmentPatternParserIncludeFileSet = AttachmentPatternParser.SupportPackageFileSetsConverterEngine.IncludeFileSet;
 
 namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
 {
@@ -10,7 +10,7 @@ namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
     /// </summary>
     public interface IIncludeFileSetConverter
     {
-        IEnumerable<AttachmentZipperIncludeFileSet> ToAttachmentZipperIncludeFileSet(IEnumerable<IncludeFileSet> includeFileSets);
-        AttachmentZipperIncludeFileSet ToAttachmentZipperIncludeFileSet(IncludeFileSet includeFileSet);
+        IEnumerable<AttachmentPatternParserIncludeFileSet> ToAttachmentPatternParserIncludeFileSet(IEnumerable<IncludeFileSet> includeFileSets);
+        AttachmentPatternParserIncludeFileSet ToAttachmentPatternParserIncludeFileSet(IncludeFileSet includeFileSet);
     }
 }

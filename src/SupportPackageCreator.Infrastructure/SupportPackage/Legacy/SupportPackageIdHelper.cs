@@ -14,7 +14,7 @@ public class SupportPackageIdHelper
         // An empty list throws the same exception as a list with no match.
         if (dto.SupportPackageList.Count == 0)
         {
-            throw new PackageNotFoundException($"Package {$"{supportPackageId.Id}"} not found");
+            throw new PackageNotFoundException($"Package {supportPackageId.Id} not found");
         }
 
         foreach (SupportPackage? supportPackage in dto.SupportPackageList)
@@ -25,6 +25,6 @@ public class SupportPackageIdHelper
             }
         }
 
-        throw new PackageNotFoundException($"Package {$"{supportPackageId}"} not found");
+        throw new PackageNotFoundException($"Package {supportPackageId} not found");
     }
 }

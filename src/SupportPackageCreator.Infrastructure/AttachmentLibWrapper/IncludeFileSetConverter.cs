@@ -1,6 +1,6 @@
 using System.Linq;
 using IncludeFileSet = SupportPackageCreator.App.Domain.IncludeFileSet;
-using AttachmentZipperIncludeFileSet = AttachmentPatternParser.SupportPackageFileSetsConverterEngine.IncludeFileSet;
+using AttachmentPatternParserIncludeFileSet = AttachmentPatternParser.SupportPackageFileSetsConverterEngine.IncludeFileSet;
 
 namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
 {
@@ -9,17 +9,17 @@ namespace SupportPackageCreator.Infrastructure.AttachmentLibWrapper
         /// <summary>
         /// Deferred: each enumeration converts the whole sequence again.
         /// </summary>
-        public IEnumerable<AttachmentZipperIncludeFileSet> ToAttachmentZipperIncludeFileSet(IEnumerable<IncludeFileSet> includeFileSets)
+        public IEnumerable<AttachmentPatternParserIncludeFileSet> ToAttachmentPatternParserIncludeFileSet(IEnumerable<IncludeFileSet> includeFileSets)
         {
-            return includeFileSets.Select(ToAttachmentZipperIncludeFileSet);
+            return includeFileSets.Select(ToAttachmentPatternParserIncludeFileSet);
         }
 
         /// <summary>
         /// Passes MaxFileSizeInBytes, so the size must already be in bytes on the domain object.
         /// </summary>
-        public AttachmentZipperIncludeFileSet ToAttachmentZipperIncludeFileSet(IncludeFileSet includeFileSet)
+        public AttachmentPatternParserIncludeFileSet ToAttachmentPatternParserIncludeFileSet(IncludeFileSet includeFileSet)
         {
-            return new AttachmentZipperIncludeFileSet(includeFileSet.Limit, includeFileSet.MaxFileSizeInBytes,
+            return new AttachmentPatternParserIncludeFileSet(includeFileSet.Limit, includeFileSet.MaxFileSizeInBytes,
                 includeFileSet.Pattern, includeFileSet.Range);
         }
     }

@@ -52,7 +52,7 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
                 {
                     // On failure routeOutput stays empty, and the handle is set so that the wait in
                     // finally does not hold the exception back.
-                    routeOutput = DetectRoutViaCmd(outputWaitHandle);
+                    routeOutput = DetectRouteViaCmd(outputWaitHandle);
                 }
                 catch
                 {
@@ -74,7 +74,7 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
             configurationsElement.AppendChild(routeCheckElement);
         }
 
-        private static string DetectRoutViaCmd(AutoResetEvent outputWaitHandle)
+        private static string DetectRouteViaCmd(AutoResetEvent outputWaitHandle)
         {
             StringBuilder outputBuilder = new StringBuilder();
 

@@ -11,10 +11,9 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
     internal static class SystemGatewayHelper
     {
         /// <summary>
-        /// Despite the constant's name, this is a public connectivity host, not the backend, and it
-        /// is what this check pings.
+        /// A public connectivity host, not the backend; it is what this check pings.
         /// </summary>
-        private const string EvlelixBackendUrl = "www.msftncsi.com";
+        private const string SystemGatewayPingAddress = "www.msftncsi.com";
         private const string PingAddressAttributeIdentifier = "PingAddress";
         private const string PingElementIdentifier = "ping";
         private const string ReachableAttributeIdentifier = "Reachable";
@@ -41,13 +40,13 @@ namespace NetworkDiagnosis.Helpers.CheckConnectionSubHelpers
             // Uses the same "ping" element name as the localhost check. The two are told apart
             // only by their PingAddress attribute.
             XmlElement systemGatewayCheckElement = resultDocument.CreateElement(PingElementIdentifier);
-            systemGatewayCheckElement.SetAttribute(PingAddressAttributeIdentifier, EvlelixBackendUrl);
+            systemGatewayCheckElement.SetAttribute(PingAddressAttributeIdentifier, SystemGatewayPingAddress);
 
             // Unreachable is recorded as Reachable=False, and the check carries on.
             try
             {
                 using var ping = new Ping();
-                XmlCreationHelper.AddAttributesFromObjectToXmlElement(ping.Send(EvlelixBackendUrl), systemGatewayCheckElement);
+                XmlCreationHelper.AddAttributesFromObjectToXmlElement(ping.Send(SystemGatewayPingAddress), systemGatewayCheckElement);
             }
             catch (PingException)
             {

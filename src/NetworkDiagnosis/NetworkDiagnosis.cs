@@ -19,7 +19,7 @@ namespace NetworkDiagnosis
     /// </summary>
     public class NetworkDiagnosis : AbstractDiagnosis
     {
-        private const string ReportTxtName = "networkinfo.xml";
+        private const string ReportXmlName = "networkinfo.xml";
         private const string XmlResultDocumentRootElementIdentifier = "NetworkDiagnosisResult";
 
         private static readonly Common.Logging.ILog Logger = GetLogger(typeof(NetworkDiagnosis));
@@ -42,19 +42,19 @@ namespace NetworkDiagnosis
         {
             Logger.Info($"StartDiagnosis triggered: reportPath={reportPath}, inputArgs={inputArgs}");
             DiagnosisLanguageService.InitializeThread();
-            XmlDocument controller_log_doc = new XmlDocument();
-            controller_log_doc.PreserveWhitespace = true;
+            XmlDocument resultDocument = new XmlDocument();
+            resultDocument.PreserveWhitespace = true;
             // The stylesheet instruction must come before the root element; its relative href only
             // resolves because the .xsl file is copied next to the report.
-            controller_log_doc.AppendChild(controller_log_doc.CreateProcessingInstruction("xml-stylesheet", "type='text/xsl' href='NetworkDiagnosis.xsl'"));
-            XmlElement rootElement = controller_log_doc.CreateElement(XmlResultDocumentRootElementIdentifier);
-            controller_log_doc.AppendChild(rootElement);
-            TryToDetectNetworkAdapters(controller_log_doc, rootElement);
-            TryToDetectSystemConfiguration(controller_log_doc, rootElement);
-            TryToCheckConnections(controller_log_doc, rootElement);
+            resultDocument.AppendChild(resultDocument.CreateProcessingInstruction("xml-stylesheet", "type='text/xsl' href='NetworkDiagnosis.xsl'"));
+            XmlElement rootElement = resultDocument.CreateElement(XmlResultDocumentRootElementIdentifier);
+            resultDocument.AppendChild(rootElement);
+            TryToDetectNetworkAdapters(resultDocument, rootElement);
+            TryToDetectSystemConfiguration(resultDocument, rootElement);
+            TryToCheckConnections(resultDocument, rootElement);
             // Finished is raised after the file is written, so a write error or the result event
             // reaches the host before it sees the diagnosis finish.
-            TryToWriteResultFile(controller_log_doc, reportPath);
+            TryToWriteResultFile(resultDocument, reportPath);
             FireOnFinished();
         }
 
@@ -128,7 +128,7 @@ namespace NetworkDiagnosis
             try
             {
                 UpdateStatus(LocalizedStrings.Status_WriteResultFile_Started);
-                string resultFilePath = Path.Combine(reportPath, ReportTxtName);
+                string resultFilePath = Path.Combine(reportPath, ReportXmlName);
                 WriteResultFile(resultDocument, resultFilePath);
                 try
                 {

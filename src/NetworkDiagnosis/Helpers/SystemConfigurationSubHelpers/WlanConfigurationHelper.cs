@@ -22,7 +22,7 @@ namespace NetworkDiagnosis.Helpers.SystemConfigurationSubHelpers
 
 		private const string WlanSsidAttributeIdentifier = "Ssid";
 
-		public static string RemoveInvalidXmlCharcters(string text)
+		public static string RemoveInvalidXmlCharacters(string text)
 		{
 			// Every character outside the XML character ranges is removed; the rest is kept.
 			return Regex.Replace(text, XmlCreationHelper.InvalidXmlCharacterPattern, string.Empty);
@@ -44,9 +44,9 @@ namespace NetworkDiagnosis.Helpers.SystemConfigurationSubHelpers
 		{
 			// One Network element is written per BSS entry, so a network seen through several
 			// access points or adapters appears more than once.
-			foreach (WlanBssEntry networkBssList in wlanInterface.GetNetworkBssList())
+			foreach (WlanBssEntry networkBssEntry in wlanInterface.GetNetworkBssList())
 			{
-				HandleNetwork(resultDocument, wlanConfigurationElement, networkBssList);
+				HandleNetwork(resultDocument, wlanConfigurationElement, networkBssEntry);
 			}
 		}
 
@@ -54,7 +54,7 @@ namespace NetworkDiagnosis.Helpers.SystemConfigurationSubHelpers
 		{
 			// The container is appended only after every interface has been scanned, so a failure
 			// midway leaves no partial WlanNetworks element in the report.
-			XmlElement xmlElement = resultDocument.CreateElement("WlanNetworks");
+			XmlElement xmlElement = resultDocument.CreateElement(WlanNetworksElementIdentifier);
 			WlanClient wlanClient = new WlanClient();
 			foreach (WlanClient.WlanInterface @interface in wlanClient.Interfaces)
 			{
@@ -65,16 +65,16 @@ namespace NetworkDiagnosis.Helpers.SystemConfigurationSubHelpers
 
 		private static void HandleNetwork(XmlDocument resultDocument, XmlElement wlanConfigurationElement, WlanBssEntry network)
 		{
-			XmlElement xmlElement = resultDocument.CreateElement("Network");
+			XmlElement xmlElement = resultDocument.CreateElement(NetworkElementIdentifier);
 			// The SSID bytes are decoded as ASCII, and characters XML cannot hold, such as control
 			// bytes, are then removed so the attribute value does not break the report.
-			string newValue = RemoveInvalidXmlCharcters(Encoding.ASCII.GetString(network.dot11Ssid.SSID).Trim());
-			xmlElement.SetAttribute("Ssid", newValue);
+			string ssid = RemoveInvalidXmlCharacters(Encoding.ASCII.GetString(network.dot11Ssid.SSID).Trim());
+			xmlElement.SetAttribute(WlanSsidAttributeIdentifier, ssid);
 			// The attribute names differ from the fields: link quality is stored under
 			// SignalStrength, and rssi under Rssid.
-			xmlElement.SetAttribute("SignalStrength", network.linkQuality.ToString());
-			xmlElement.SetAttribute("BssType", network.dot11BssType.ToString());
-			xmlElement.SetAttribute("Rssid", network.rssi.ToString());
+			xmlElement.SetAttribute(WlanSignalStrengthAttributeIdentifier, network.linkQuality.ToString());
+			xmlElement.SetAttribute(WlanBssTypeAttributeIdentifier, network.dot11BssType.ToString());
+			xmlElement.SetAttribute(WlanRssidAttributeIdentifier, network.rssi.ToString());
 			wlanConfigurationElement.AppendChild(xmlElement);
 		}
 

@@ -61,24 +61,24 @@ public class ZalveTiaApi : IZalveTiaApi
             {
                 // Path.Combine uses backslashes on Windows, e.g. "api" + "oneApi/xss/save" gives
                 // "api\oneApi/xss/save", hence the replace below.
-                var relativePath = Path.Combine(_basePath, BifTicketPrepareEndpointInChina);
-                relativePath = relativePath.Replace("\\", "/"); // base path is set on the http client -> no backslashes allowed
+                var relativePathInChina = Path.Combine(_basePath, BifTicketPrepareEndpointInChina);
+                relativePathInChina = relativePathInChina.Replace("\\", "/"); // base path is set on the http client -> no backslashes allowed
                 
-                Logger.LogInformation($"Request Uri: '{relativePath}'");
+                Logger.LogInformation($"Request Uri: '{relativePathInChina}'");
                 
-                response = await _httpClient.PostAsJsonAsync(relativePath, body); // body is automatically serialized (needed because emitDefaultValue is set to false).
+                response = await _httpClient.PostAsJsonAsync(relativePathInChina, body); // body is automatically serialized (needed because emitDefaultValue is set to false).
 
                 Logger.LogInformation($"Response: '{response}'");
                 
                 // Reading the content as a string first still leaves it readable for
                 // ReadFromJsonAsync, since the response body is buffered.
-                var contentAsString = await response.Content.ReadAsStringAsync();
+                var contentAsStringInChina = await response.Content.ReadAsStringAsync();
                 
-                Logger.LogInformation($"Response Content: '{contentAsString}'");
+                Logger.LogInformation($"Response Content: '{contentAsStringInChina}'");
 
                 // The HTTP status code is not checked; an error reply is judged only by whether
                 // its JSON carries a URL.
-                var responseData = await response.Content
+                var responseDataInChina = await response.Content
                     .ReadFromJsonAsync<PrepareTicketResponseInChinaDto>(new JsonSerializerOptions
                     {
                         IncludeFields = true,
@@ -86,7 +86,7 @@ public class ZalveTiaApi : IZalveTiaApi
                         PropertyNameCaseInsensitive = true
                     });
 
-                if (responseData == null)
+                if (responseDataInChina == null)
                     return new PrepareTicketResult(
                                                    false,
                                                    null,
@@ -95,37 +95,37 @@ public class ZalveTiaApi : IZalveTiaApi
 
                 // The China reply carries StatusCode rather than ErrorCode and has no
                 // invalid-field list.
-                if (string.IsNullOrWhiteSpace(responseData.Url))
+                if (string.IsNullOrWhiteSpace(responseDataInChina.Url))
                     return new PrepareTicketResult(
                                                    false,
                                                    null,
-                                                   responseData.StatusCode,
-                                                   responseData.Message);
+                                                   responseDataInChina.StatusCode,
+                                                   responseDataInChina.Message);
                 
-                return new PrepareTicketResult(true, responseData.Url);
+                return new PrepareTicketResult(true, responseDataInChina.Url);
             }
 
-            var relativePath1 = Path.Combine(_basePath, BifTicketPrepareEndpoint);
-            relativePath1 = relativePath1.Replace("\\", "/"); // base path is set on the http client -> no backslashes allowed
+            var relativePath = Path.Combine(_basePath, BifTicketPrepareEndpoint);
+            relativePath = relativePath.Replace("\\", "/"); // base path is set on the http client -> no backslashes allowed
             
-            Logger.LogInformation($"Request Uri: '{relativePath1}'");
+            Logger.LogInformation($"Request Uri: '{relativePath}'");
             
-            response = await _httpClient.PostAsJsonAsync(relativePath1, body); // body is automatically serialized (needed because emitDefaultValue is set to false).
+            response = await _httpClient.PostAsJsonAsync(relativePath, body); // body is automatically serialized (needed because emitDefaultValue is set to false).
 
             Logger.LogInformation($"Response: '{response}'");
             
-            var contentAsString1 = await response.Content.ReadAsStringAsync();
+            var contentAsString = await response.Content.ReadAsStringAsync();
             
-            Logger.LogInformation($"Response Content: '{contentAsString1}'");
+            Logger.LogInformation($"Response Content: '{contentAsString}'");
             
-            var responseData1 = await response.Content.ReadFromJsonAsync<PrepareTicketResponseDto>(new JsonSerializerOptions
+            var responseData = await response.Content.ReadFromJsonAsync<PrepareTicketResponseDto>(new JsonSerializerOptions
                                                                                                {
                                                                                                    IncludeFields = true,
                                                                                                    DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull,
                                                                                                    PropertyNameCaseInsensitive = true
                                                                                                });
 
-            if (responseData1 == null)
+            if (responseData == null)
                 return new PrepareTicketResult(
                                                false,
                                                null,
@@ -134,15 +134,15 @@ public class ZalveTiaApi : IZalveTiaApi
 
             // ErrorCode from this DTO becomes the code that ZalveTiaClient compares against 401
             // and 403 for its retry.
-            if (string.IsNullOrWhiteSpace(responseData1.Url))
+            if (string.IsNullOrWhiteSpace(responseData.Url))
                 return new PrepareTicketResult(
                                                false,
                                                null,
-                                               responseData1.ErrorCode,
-                                               responseData1.Message,
-                                               responseData1.InvalidFieldsAsString());
+                                               responseData.ErrorCode,
+                                               responseData.Message,
+                                               responseData.InvalidFieldsAsString());
 
-            return new PrepareTicketResult(true, responseData1.Url);
+            return new PrepareTicketResult(true, responseData.Url);
         }
         catch (Exception ex)
         {

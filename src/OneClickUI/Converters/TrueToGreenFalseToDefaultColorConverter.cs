@@ -8,7 +8,7 @@ namespace OneClickUI.Converters
     public class TrueToGreenFalseToDefaultColorConverter : IValueConverter
     {
         // set Custom Default color, use Hex Color -> Color.FromRgb(71,71,70) == #474746
-        private readonly SolidColorBrush _black = new(Color.FromRgb(71, 71, 70));
+        private readonly SolidColorBrush _defaultColor = new(Color.FromRgb(71, 71, 70));
         /// <summary>
         /// The same two brush instances are returned on every call.
         /// </summary>
@@ -26,7 +26,7 @@ namespace OneClickUI.Converters
 
             if (!result)
             {
-                return _black;
+                return _defaultColor;
             }
 
             return _green;

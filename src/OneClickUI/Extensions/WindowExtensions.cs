@@ -30,10 +30,10 @@ namespace OneClickUI.Extensions
         {
             if (window.WindowState is WindowState.Maximized)
             {
-                FieldInfo? actualLeftField = typeof(Window).GetField("_actualTop", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (actualLeftField != null)
+                FieldInfo? actualTopField = typeof(Window).GetField("_actualTop", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (actualTopField != null)
                 {
-                    return (double)actualLeftField.GetValue(window);
+                    return (double)actualTopField.GetValue(window);
                 }
             }
 

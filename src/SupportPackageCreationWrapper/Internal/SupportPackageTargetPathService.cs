@@ -14,7 +14,7 @@ internal class SupportPackageTargetPathService : ISupportPackageTargetPathServic
     private const string BifPrefixFeedback = "F";
     private const string BifPrefixTools = "S";
     private readonly IDateTime _dateTimeInstance;
-    private readonly SystemInformationProvider.ISystemInformationProvider systemInformationProvider;
+    private readonly ISystemInformationProvider _systemInformationProvider;
     private readonly IPath _pathInstance;
     private readonly ISupportPackageCreationServiceSettings _supportPackageCreationServiceSettings;
 
@@ -27,7 +27,7 @@ internal class SupportPackageTargetPathService : ISupportPackageTargetPathServic
         _dateTimeInstance = dateTimeInstance ?? throw new ArgumentNullException(nameof(dateTimeInstance));
         _pathInstance = pathInstance ?? throw new ArgumentNullException(nameof(pathInstance));
         _supportPackageCreationServiceSettings = supportPackageCreationServiceSettings ?? throw new ArgumentNullException(nameof(supportPackageCreationServiceSettings));
-        this.systemInformationProvider = systemInformationProvider ?? throw new ArgumentNullException(nameof(systemInformationProvider));
+        _systemInformationProvider = systemInformationProvider ?? throw new ArgumentNullException(nameof(systemInformationProvider));
     }
 
     /// <summary>
@@ -38,9 +38,9 @@ internal class SupportPackageTargetPathService : ISupportPackageTargetPathServic
     {
         // HardwareId is read twice, so a provider that computes it may return different values on
         // each read.
-        string hardwareId = string.IsNullOrWhiteSpace(systemInformationProvider.HardwareId)
+        string hardwareId = string.IsNullOrWhiteSpace(_systemInformationProvider.HardwareId)
             ? BifFallbackHardwareId
-            : systemInformationProvider.HardwareId;
+            : _systemInformationProvider.HardwareId;
         string directory = _supportPackageCreationServiceSettings.ResultFolderPath;
         string prefix = GetPrefix(supportPackageId);
         string packageArchiveFileName =

@@ -29,25 +29,25 @@ namespace SupportPackageCreator
                 // dash.
                 string arg = rawArg.Trim().TrimStart('-').TrimStart('/');
 
-                string argPair, val;
+                string argName, val;
 
                 if(arg.Contains('=' ))
                 {
                     // Split at the first '=' only, so a value containing '=' is kept whole.
                     string[] parts = arg.Split(new[] { '=' }, 2);
-                    argPair = parts[0];
+                    argName = parts[0];
                     val = parts[1];
                     val = val.TrimStart('"').TrimEnd('"');
                 }
                 else
                 {
                     // A flag without '=' is stored as "true".
-                    argPair = arg;
+                    argName = arg;
                     val = "true";
                 }
 
                 // Add throws ArgumentException when the same option is given twice.
-                _arguments.Add(argPair, val);
+                _arguments.Add(argName, val);
             }
 
             return _arguments;

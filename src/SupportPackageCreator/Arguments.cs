@@ -35,8 +35,8 @@ namespace SupportPackageCreator
             if (!this.ContainsKey(key)) 
                 return null;
 
-            if(DateTime.TryParseExact(this[key], format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime foreignDate))
-                return foreignDate;
+            if(DateTime.TryParseExact(this[key], format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime parsedDate))
+                return parsedDate;
             else
                 return null;
 

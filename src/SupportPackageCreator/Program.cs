@@ -78,26 +78,24 @@ internal class Program
     private static void StartSupportPackageCreation(ISupportPackageCreationStarter supportPackageCreationStarter,
         SupportPackageCreator.Arguments arguments, IHost host)
     {
-        { 
-            try
-            {          
-                // Blocks on the async work because Main is synchronous.
-                supportPackageCreationStarter.Start(arguments).GetAwaiter().GetResult();
-            }
-            catch (PackageNotFoundException e)
-            {
-                // These branches print the code and end the process with it as exit status; other
-                // exception types propagate and end the process unhandled.
-                _logger.LogError(e, $"Program exits with code '{1}'.{Environment.NewLine}See log file for more information.");
-                Console.WriteLine($"Program exits with code '{1}'.{Environment.NewLine}See log file for more information.");
-                Environment.ExitCode = (int)CliErrorCodes.Error_PackageIdUnknown;
-            }
-            catch (TargetFolderNotFoundException)
-            {
-                _logger.LogError($"Program exits with code '{3}'.{Environment.NewLine}See log file for more information.");
-                Console.WriteLine($"Program exits with code '{3}'.{Environment.NewLine}See log file for more information.");
-                Environment.ExitCode = (int)CliErrorCodes.Error_TargetFileInvalid;
-            }
+        try
+        {          
+            // Blocks on the async work because Main is synchronous.
+            supportPackageCreationStarter.Start(arguments).GetAwaiter().GetResult();
+        }
+        catch (PackageNotFoundException e)
+        {
+            // These branches print the code and end the process with it as exit status; other
+            // exception types propagate and end the process unhandled.
+            _logger.LogError(e, $"Program exits with code '{(int)CliErrorCodes.Error_PackageIdUnknown}'.{Environment.NewLine}See log file for more information.");
+            Console.WriteLine($"Program exits with code '{(int)CliErrorCodes.Error_PackageIdUnknown}'.{Environment.NewLine}See log file for more information.");
+            Environment.ExitCode = (int)CliErrorCodes.Error_PackageIdUnknown;
+        }
+        catch (TargetFolderNotFoundException)
+        {
+            _logger.LogError($"Program exits with code '{(int)CliErrorCodes.Error_TargetFileInvalid}'.{Environment.NewLine}See log file for more information.");
+            Console.WriteLine($"Program exits with code '{(int)CliErrorCodes.Error_TargetFileInvalid}'.{Environment.NewLine}See log file for more information.");
+            Environment.ExitCode = (int)CliErrorCodes.Error_TargetFileInvalid;
         }
     }
 

@@ -15,8 +15,7 @@ public class LoggerProvider
 
     private static Microsoft.Extensions.Logging.ILogger GetLogger(Type type)
     {
-        var logger = LoggerFactory.CreateLogger(type);
-        return logger;
+        return LoggerFactory.CreateLogger(type);
     }
 
     private static ILoggerFactory GetLoggerFactory()
@@ -31,11 +30,9 @@ public class LoggerProvider
                 .ReadFrom.Configuration(appSettingsReader.Configuration)
                 .CreateBootstrapLogger();
 
-            var loggerFactory = new LoggerFactory(
+            return new LoggerFactory(
                 new[] { new SerilogLoggerProvider() }
             );
-
-            return loggerFactory;
         }
         catch (Exception ex)
         {

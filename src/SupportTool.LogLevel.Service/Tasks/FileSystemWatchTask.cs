@@ -164,18 +164,18 @@ namespace SupportTool.LogLevel.Service.Tasks
             foreach (var application in configuration.Applications)
             {
                 _transactionManager.Begin();
-                var application2Manage = new ApplicationManager(application);
+                var applicationManager = new ApplicationManager(application);
 
                 // pre-conditions
                 try
                 {
-                    application2Manage.ProcessPreConditions();
+                    applicationManager.ProcessPreConditions();
                 }
                 catch (Exception e)
                 {
                     Logger.Debug(e);
                     Logger.Error(e.Message);
-                    manager.SetChangeFailed(application.Name, e.Message, 20);
+                    manager.SetChangeFailed(application.Name, e.Message, Message.PreconditionFailed);
                     _transactionManager.Rollback();
                     changeFailed = true;
                     continue;
@@ -184,13 +184,13 @@ namespace SupportTool.LogLevel.Service.Tasks
                 // configured tasks
                 try
                 {
-                    application2Manage.ProcessConfiguredTasks(_transactionManager);
+                    applicationManager.ProcessConfiguredTasks(_transactionManager);
                 }
                 catch (Exception e)
                 {
                     Logger.Debug(e);
                     Logger.Error(e.Message);
-                    manager.SetChangeFailed(application.Name, e.Message, 30);
+                    manager.SetChangeFailed(application.Name, e.Message, Message.TaskRunFailed);
                     _transactionManager.Rollback();
                     changeFailed = true;
                     continue;
@@ -199,13 +199,13 @@ namespace SupportTool.LogLevel.Service.Tasks
                 // post-conditions
                 try
                 {
-                    application2Manage.ProcessPostConditions();
+                    applicationManager.ProcessPostConditions();
                 }
                 catch (Exception e)
                 {
                     Logger.Debug(e);
                     Logger.Error(e.Message);
-                    manager.SetChangeFailed(application.Name, e.Message, 40);
+                    manager.SetChangeFailed(application.Name, e.Message, Message.PostconditionFailed);
                     _transactionManager.Rollback();
                     changeFailed = true;
                     continue;

@@ -22,7 +22,7 @@ namespace UploadJobEngineWrapper
       private readonly IJobFileGenerator _jobFileGenerator;
       private readonly IExecutor _processStarter;
       private ILogger _logger;
-      private string BifSettingsFileName = "UploadJobEngineWrapperSettings.json";
+      private const string BifSettingsFileName = "UploadJobEngineWrapperSettings.json";
 
       /// <summary>
       /// Any failure here, including a missing or unreadable settings file, is rethrown as

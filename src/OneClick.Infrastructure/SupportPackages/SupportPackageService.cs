@@ -17,9 +17,10 @@ namespace OneClick.Infrastructure.SupportPackages.Creator
     }
 
     /// <summary>
-    /// Builds the package with the SupportPackageCreator (through 012) into the result folder,
-    /// named after the deeplink id, with the device info file as additional file when there is
-    /// one, and hands every part to the distributor (through 020).
+    /// Builds the package with the SupportPackageCreator (through SupportPackageCreationWrapper)
+    /// into the result folder, named after the deeplink id, with the device info file as
+    /// additional file when there is one, and hands every part to the distributor (through
+    /// UploadJobEngineWrapper).
     /// </summary>
     public class SupportPackageService(ISupportPackageCreationServiceSettings settings, ICreateSupportPackageEngine createSupportPackageEngine, IUploadJobEngine uploadJobEngine)
         : ISupportPackageService

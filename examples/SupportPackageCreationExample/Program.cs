@@ -1,4 +1,4 @@
-// Builds one DIAGNOSIS support package through CreateSupportPackageEngine (012) and prints its
+// Builds one DIAGNOSIS support package through CreateSupportPackageEngine and prints its
 // parts. Run it from the repository root: the shipped settings name the CLI's launcher relative to
 // it. Arguments: the diagnosis platform API's base URL, the package id and the split size in bytes.
 using Microsoft.Extensions.Logging.Abstractions;

@@ -1,4 +1,4 @@
-// Prepares one ticket through ZalveTiaClient (009), registered as the ticket app's container does,
+// Prepares one ticket through ZalveTiaClient, registered as the ticket app's container does,
 // and prints the ticket URL. Arguments: the ticket backend's base URL, and "china" for a device
 // located in China (the backend's China endpoint).
 using Autofac;

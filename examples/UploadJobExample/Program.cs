@@ -1,4 +1,4 @@
-// Hands one support package file to the distributor through UploadJobEngine (020) and prints the
+// Hands one support package file to the distributor through UploadJobEngine and prints the
 // job and meta files it wrote. Run it from the repository root: the shipped settings name the
 // distributor relative to it. Argument: the package file.
 using Microsoft.Extensions.Logging.Abstractions;

@@ -64,7 +64,7 @@ internal static class Program
         }
         catch (Exception e)
         {
-            // 007's precondition is a WPF dialog, which cannot be shown on this machine.
+            // LegacyVCIDiagnose's precondition is a WPF dialog, which cannot be shown on this machine.
             Console.WriteLine("precondition could not be tested here, going on: " + e.Message);
             precondition = null;
         }

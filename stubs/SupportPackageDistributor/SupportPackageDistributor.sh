@@ -1,4 +1,4 @@
 #!/bin/sh
 # Stand-in for the SupportPackageDistributor, another program that uploads the job files that
-# UploadJobEngineWrapper (020) writes. It only records that it was started.
+# UploadJobEngineWrapper writes. It only records that it was started.
 echo "$(date '+%Y-%m-%dT%H:%M:%S') started in $(pwd)" >> "${TMPDIR:-/tmp}/SupportPackageDistributor.started"

@@ -61,7 +61,7 @@ public class TicketPreparationTests(TicketBackend backend) : IClassFixture<Ticke
     };
 
     /// <summary>
-    /// Registers 009 and the sign-in as the ticket app's container does.
+    /// Registers the ZalveTia client and the sign-in as the ticket app's container does.
     /// </summary>
     private static IContainer Container(string supportEntry = "reasonForCallDiagnosis", bool simulation = false, Action<ContainerBuilder>? more = null)
     {
